@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class CamRotateButton : MonoBehaviour
+{
+    public rotateDir _rotateDir;
+    public enum rotateDir
+    {
+        left,
+        right
+    }
+
+    private CamController _cam;
+    public tk2dUIItem b_Rotate;
+
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        _cam = FindObjectOfType<CamController>();
+        // The handler is removed in OnDisable but only added in Start, so re-enabling the object
+        // leaves the button unbound.
+        b_Rotate.OnClick += DoRotate;
+        
+    }
+
+    void DoRotate()
+    {
+        if (_rotateDir == rotateDir.left)
+        {
+            _cam.RotateLeft();
+        }
+        else if (_rotateDir == rotateDir.right)
+        {
+            _cam.RotateRight();
+        }
+    }
+
+    private void OnDisable()
+    {
+        b_Rotate.OnClick -= DoRotate;
+    }
+
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DevToolsDummy : MonoBehaviour {
+	public DevTools devToolsPrefab;
+
+	void Start() {
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SetAvatarPic : MonoBehaviour {
+
+		void Start ()
+		{
+	
+		}
+
+		void Update ()
+		{
+	
+		}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ShowHighscore : MonoBehaviour {
+
+		void Start ()
+		{
+	
+		}
+
+		void Update ()
+		{
+	
+		}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class WorldSelectManager : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}
