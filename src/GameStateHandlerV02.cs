@@ -689,7 +689,7 @@ public class GameStateHandlerV02 : MonoBehaviour
                  gameState = GameStates.EditorUploadSuccessfull;
                   UpdateStates();
              }
-            else if (callBack == GetDataFromServer.FeedbackEnum.failedConnection)
+            else if (callBack == GetDataFromServer.FeedbackEnum.noConnection)
             {
                 gameState = GameStates.EditorUploadFailedConnection;
                   UpdateStates();

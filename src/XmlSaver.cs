@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using TimeExceptionSystem.ObjectPooling;
 using UnityEngine;
-using map;
+using static map;
 using System.Xml.Serialization;
 using System.IO;
 using UnityEngine.Video;

@@ -1,0 +1,127 @@
+// The start: stands in for the Unity player. It registers the build's scenes (Scenes.cs), loads the
+// first one and runs the frame loop, reading one command a line from standard input (see README.md).
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        string data = Path.Combine(Directory.GetCurrentDirectory(), "data");
+        string scene = null;
+        for (int i = 0; i + 1 < args.Length; i++)
+        {
+            if (args[i] == "--data") data = args[++i];
+            else if (args[i] == "--scene") scene = args[++i];
+        }
+        Run(Console.In, data, scene);
+        return 0;
+    }
+
+    /// <summary>Starts the game with its data in dataFolder and runs the commands of input until quit.</summary>
+    public static void Run(TextReader input, string dataFolder, string firstScene)
+    {
+        EngineLoop.SetDataPath(Path.GetFullPath(dataFolder));
+        Scenes.Register();
+        if (firstScene != null) EngineLoop.LoadFirstScene(firstScene);
+        else EngineLoop.LoadFirstScene(0);
+        string line;
+        while (!EngineLoop.QuitRequested && (line = input.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            Console.WriteLine("> " + line);
+            if (line == "quit") break;
+            try
+            {
+                Execute(line);
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("player: " + e.Message);
+            }
+        }
+    }
+
+    static void Execute(string line)
+    {
+        int space = line.IndexOf(' ');
+        string cmd = space < 0 ? line : line.Substring(0, space);
+        string arg = space < 0 ? "" : line.Substring(space + 1).Trim();
+        string[] parts = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        switch (cmd)
+        {
+            case "wait": EngineLoop.RunSeconds(Number(parts[0])); break;
+            case "frames": EngineLoop.Run(int.Parse(parts[0], CultureInfo.InvariantCulture)); break;
+            case "click": Click(arg); break;
+            case "tap": Tap(arg); break;
+            case "mouse": InputFeed.MoveMouse(Number(parts[0]), Number(parts[1])); EngineLoop.Step(); break;
+            case "down": InputFeed.Hold(KeyCode.Mouse0); EngineLoop.Step(); break;
+            case "up": InputFeed.Release(KeyCode.Mouse0); EngineLoop.Step(); break;
+            case "key": InputFeed.Press(InputFeed.ParseKey(arg)); EngineLoop.Run(2); break;
+            case "axis": InputFeed.SetAxis(parts[0], Number(parts[1])); break;
+            case "type": InputFeed.Type(arg); GuiFeed.Type(arg); EngineLoop.Step(); break;
+            case "gui": GuiFeed.PressButton(arg); EngineLoop.Step(); break;
+            case "dump": Dump(); break;
+            case "scene": Console.WriteLine(SceneManager.GetActiveScene().name); break;
+            default: Console.WriteLine("player: unknown command " + cmd); break;
+        }
+    }
+
+    static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    static GameObject FindActive(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        if (go == null) Console.WriteLine("player: no active object " + name);
+        return go;
+    }
+
+    static void Click(string name)
+    {
+        GameObject go = FindActive(name);
+        if (go == null) return;
+        IClickable control = go.GetComponents<IClickable>().FirstOrDefault();
+        if (control == null) { Console.WriteLine("player: " + name + " is not clickable"); return; }
+        control.Click();
+        EngineLoop.Step();
+    }
+
+    static void Tap(string name)
+    {
+        GameObject go = FindActive(name);
+        if (go == null) return;
+        Camera cam = Camera.main;
+        Vector3 p = cam != null ? cam.WorldToScreenPoint(go.transform.position) : go.transform.position;
+        InputFeed.MoveMouse(p.x, p.y);
+        InputFeed.Press(KeyCode.Mouse0);
+        EngineLoop.Run(2);
+    }
+
+    static void Dump()
+    {
+        Scene scene = SceneManager.GetActiveScene();
+        StringBuilder sb = new StringBuilder("scene " + scene.name + " (" + scene.buildIndex + ")\n");
+        foreach (GameObject root in scene.GetRootGameObjects().Concat(EngineLoop.PersistentRoots()))
+            DumpObject(root, 1, sb);
+        foreach (string label in GuiFeed.LastPass) sb.Append("  gui \"" + label + "\"\n");
+        Console.Write(sb.ToString());
+    }
+
+    static void DumpObject(GameObject go, int depth, StringBuilder sb)
+    {
+        if (!go.activeInHierarchy) return;
+        sb.Append(new string(' ', depth * 2)).Append(go.name).Append(' ').Append(go.transform.position.ToString());
+        foreach (IShowsText text in go.GetComponents<IShowsText>())
+            if (!string.IsNullOrEmpty(text.ShownText)) sb.Append(" \"").Append(text.ShownText.Replace("\n", "\\n")).Append('"');
+        if (go.GetComponents<IClickable>().Length > 0) sb.Append(" [clickable]");
+        sb.Append('\n');
+        foreach (Transform child in go.transform) DumpObject(child.gameObject, depth + 1, sb);
+    }
+}

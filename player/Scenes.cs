@@ -1,0 +1,65 @@
+// The scene stand-ins: scene files are not written, so the player holds the build's scene list in
+// order and, for each scene, a method that creates the objects that the scene's scripts look up or
+// are handed in the inspector, and nothing else. Art is a blank placeholder.
+using System;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+public static class Scenes
+{
+    static bool registered;
+
+    public static void Register()
+    {
+        if (registered) return;
+        registered = true;
+        EngineLoop.RegisterScene("Boot", Boot);
+        EngineLoop.RegisterScene("StartScreen", () => Camera("Main Camera"));
+    }
+
+    static GameObject Make(string name, Transform parent = null)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static T Make<T>(string name, Transform parent = null) where T : Component
+    {
+        return Make(name, parent).AddComponent<T>();
+    }
+
+    static Camera Camera(string name)
+    {
+        Camera cam = Make<Camera>(name);
+        cam.tag = "MainCamera";
+        cam.transform.position = new Vector3(0, 0, -10);
+        return cam;
+    }
+
+    /// <summary>Build index 0: the intro with the title, the language and settings, then the door.</summary>
+    static void Boot()
+    {
+        Camera("Main Camera");
+        Make<SteamDummy>("SteamDummy");
+        Make<AudioController>("AudioController");
+        Transform canvas = Make("Canvas").transform;
+
+        DoorBlende door = Make<DoorBlende>("DoorBlende", canvas);
+        door._animatonComp = door.gameObject.AddComponent<Animation>();
+        door._loadingLabel = Make("LoadingLabel", door.transform);
+        door._loadingLabel.SetActive(false);
+        door.loadingBar = Make<Image>("LoadingBar", door.transform);
+
+        CanvasGroup titleFade = Make<CanvasGroup>("Title", canvas);
+        Animator titleAnimation = Make<Animator>("TitleAnimation", titleFade.transform);
+
+        AppEntry entry = Make<AppEntry>("AppEntry");
+        entry.audioController = GameObject.Find("AudioController").GetComponent<AudioController>();
+        entry.backButtonHandler = Make("BackButtonHandler");
+        entry.door = door;
+        entry.titleAnimation = titleAnimation;
+        entry.titleFade = titleFade;
+    }
+}

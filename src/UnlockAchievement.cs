@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Steamworks;
+
+/// <summary>
+/// Sits in every stage scene. At the end of a stage GameStateHandlerV02 calls
+/// tryToUnlockAchievments, which asks AchievementChecker what the saved totals have earned and
+/// grants those on Steam. Achievements Steam already has are left alone.
+/// </summary>
+public class UnlockAchievement : MonoBehaviour
+{
+    public List<Achievement> achievements;
+
+    void Awake()
+    {
+        achievements = new List<Achievement>();
+        foreach (AchievementEnum id in System.Enum.GetValues(typeof(AchievementEnum)))
+        {
+            Achievement achievement = new Achievement(id, id.ToString(), id.ToString() + "Des");
+            bool achieved;
+            if (SteamUserStats.GetAchievement(id.ToString(), out achieved))
+            {
+                achievement.Achieved = achieved;
+            }
+            achievements.Add(achievement);
+        }
+    }
+
+    /// <summary>
+    /// Returns the achievements granted by this call.
+    /// </summary>
+    public List<AchievementEnum> tryToUnlockAchievments()
+    {
+        List<AchievementEnum> unlocked = new List<AchievementEnum>();
+        foreach (AchievementEnum id in AchievementChecker.CheckForAchivements())
+        {
+            Achievement achievement = achievements.Find(a => a.AchievementID == id);
+            if (achievement == null || achievement.Achieved)
+            {
+                continue;
+            }
+            bool achieved;
+            // Steam may already have it from another machine.
+            if (SteamUserStats.GetAchievement(achievement.Name, out achieved) && achieved)
+            {
+                achievement.Achieved = true;
+                continue;
+            }
+            if (SteamUserStats.SetAchievement(achievement.Name))
+            {
+                achievement.Achieved = true;
+                unlocked.Add(id);
+            }
+        }
+        // Nothing reaches the Steam overlay until the stats are stored.
+        if (unlocked.Count > 0)
+        {
+            SteamUserStats.StoreStats();
+        }
+        return unlocked;
+    }
+}

@@ -1,0 +1,216 @@
+// Stand-in only (not a Unity API): the engine's frame loop as the player drives it. It calls the
+// MonoBehaviour messages in Unity's order (Awake and OnEnable as an object becomes active, Start before
+// its first Update, FixedUpdate, physics and mouse messages, Update, coroutines and Invoke, LateUpdate,
+// OnGUI, end of frame), applies Destroy at the end of the frame and loads a scene asked for during the
+// frame.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine.StandIn
+{
+    public static class EngineLoop
+    {
+        public const float FrameTime = 1f / 60f;
+
+        static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
+        static int loadingDepth;
+
+        /// <summary>Objects made while this is set are assets (prefabs): never awake, never found.</summary>
+        public static bool CreatingAssets { get; set; }
+
+        /// <summary>The folder behind Application.persistentDataPath and PlayerPrefs.</summary>
+        public static string DataPath { get; set; } = Path.Combine(Directory.GetCurrentDirectory(), "data");
+
+        /// <summary>Called once a frame, after LateUpdate, so the player can run OnGUI and such.</summary>
+        public static event Action EndOfFrame;
+
+        /// <summary>The build's scenes in order, each with the method that builds it (what a scene file holds).</summary>
+        public static void RegisterScene(string sceneName, Action build) { SceneManagement.SceneManager.RegisterScene(sceneName, build); }
+
+        /// <summary>Loads a scene at once, as the player does with the first one.</summary>
+        public static void LoadFirstScene(string sceneName) { SceneManagement.SceneManager.LoadNow(sceneName); }
+        public static void LoadFirstScene(int buildIndex) { SceneManagement.SceneManager.LoadNow(buildIndex); }
+
+        /// <summary>What Resources.Load finds under a path besides the text files (prefabs, art).</summary>
+        public static void RegisterResource(string path, Object asset) { Resources.Register(path, asset); }
+
+        /// <summary>The root objects kept by DontDestroyOnLoad.</summary>
+        public static GameObject[] PersistentRoots() { return GameObject.Live().Where(g => g.sceneHandle == SceneManagement.SceneManager.DontDestroyOnLoadHandle && g.transform.parent == null).ToArray(); }
+
+        /// <summary>Set once the game called Application.Quit.</summary>
+        public static bool QuitRequested { get { return Application.QuitRequested; } }
+
+        /// <summary>Points the data folder elsewhere and forgets what PlayerPrefs had read.</summary>
+        public static void SetDataPath(string path) { DataPath = path; PlayerPrefs.Reload(); }
+
+        /// <summary>Runs one frame.</summary>
+        public static void Step()
+        {
+            Time.Advance();
+            InputFeed.Apply();
+            foreach (MonoBehaviour mb in Snapshot())
+            {
+                if (!mb.started && Runs(mb))
+                {
+                    mb.started = true;
+                    Messages.Call(mb, "Start");
+                }
+            }
+            foreach (MonoBehaviour mb in Snapshot()) if (mb.started && Runs(mb)) Messages.Call(mb, "FixedUpdate");
+            PhysicsStep.Run();
+            foreach (MonoBehaviour mb in Snapshot()) if (mb.started && Runs(mb)) Messages.Call(mb, "Update");
+            Invokes.Run();
+            Coroutines.Run(false);
+            foreach (MonoBehaviour mb in Snapshot()) if (mb.started && Runs(mb)) Messages.Call(mb, "LateUpdate");
+            GuiFeed.BeginPass();
+            foreach (MonoBehaviour mb in Snapshot()) if (mb.started && Runs(mb)) Messages.Call(mb, "OnGUI");
+            GuiFeed.EndPass();
+            EndOfFrame?.Invoke();
+            Coroutines.Run(true);
+            RunDestroys();
+            SceneManagement.SceneManager.RunPendingLoad();
+            InputFeed.EndFrame();
+        }
+
+        public static void Run(int frames) { for (int i = 0; i < frames; i++) Step(); }
+        public static void RunSeconds(float seconds) { Run(Mathf.CeilToInt(seconds / FrameTime - 0.001f)); }
+
+        static List<MonoBehaviour> Snapshot() { return behaviours.ToList(); }
+        static bool Runs(MonoBehaviour mb) { return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy && !mb.gameObject.isAsset; }
+
+        internal static void BeginLoading() { loadingDepth++; }
+        internal static void EndLoading(IEnumerable<GameObject> roots)
+        {
+            loadingDepth--;
+            foreach (GameObject go in roots.ToList()) Activate(go);
+        }
+
+        internal static void ComponentAdded(Component c)
+        {
+            if (c is MonoBehaviour mb) behaviours.Add(mb);
+            if (loadingDepth > 0 || c.gameObject.isAsset || !c.gameObject.activeInHierarchy) return;
+            Awaken(c);
+        }
+
+        static void Awaken(Component c)
+        {
+            if (!(c is MonoBehaviour mb) || mb.destroyed) return;
+            if (!mb.awoken)
+            {
+                mb.awoken = true;
+                Messages.Call(mb, "Awake");
+            }
+            if (mb.enabled && !mb.onEnableCalled && mb.gameObject.activeInHierarchy)
+            {
+                mb.onEnableCalled = true;
+                Messages.Call(mb, "OnEnable");
+            }
+        }
+
+        /// <summary>Awake and OnEnable for every component below go that is now active.</summary>
+        internal static void Activate(GameObject go)
+        {
+            if (go.destroyed || go.isAsset || !go.activeInHierarchy) return;
+            foreach (Component c in go.components.ToList()) Awaken(c);
+            foreach (Transform child in go.transform.Children()) Activate(child.gameObject);
+        }
+
+        static void Deactivate(GameObject go)
+        {
+            foreach (Component c in go.components.ToList())
+            {
+                if (c is MonoBehaviour mb && mb.onEnableCalled)
+                {
+                    mb.onEnableCalled = false;
+                    Messages.Call(mb, "OnDisable");
+                }
+                if (c is MonoBehaviour owner) Coroutines.StopAll(owner);
+            }
+            foreach (Transform child in go.transform.Children())
+                if (child.gameObject.activeSelf) Deactivate(child.gameObject);
+        }
+
+        internal static void ActiveChanged(GameObject go, bool wasActive)
+        {
+            if (loadingDepth > 0 || go.isAsset) return;
+            bool isActive = go.activeInHierarchy;
+            if (isActive && !wasActive) Activate(go);
+            else if (!isActive && wasActive) Deactivate(go);
+        }
+
+        internal static void EnabledChanged(Behaviour b)
+        {
+            if (!(b is MonoBehaviour mb) || loadingDepth > 0 || b.gameObject == null || b.gameObject.isAsset || !b.gameObject.activeInHierarchy) return;
+            if (b.enabled) Awaken(mb);
+            else if (mb.onEnableCalled)
+            {
+                mb.onEnableCalled = false;
+                Messages.Call(mb, "OnDisable");
+            }
+        }
+
+        internal static void ScheduleDestroy(Object obj, float delay)
+        {
+            pendingDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+        }
+
+        static void RunDestroys()
+        {
+            List<KeyValuePair<Object, float>> due = pendingDestroys.Where(p => p.Value <= Time.time + 1E-4f).ToList();
+            foreach (KeyValuePair<Object, float> p in due)
+            {
+                pendingDestroys.Remove(p);
+                if (p.Key) DestroyNow(p.Key);
+            }
+        }
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (obj is GameObject go)
+            {
+                if (go.activeInHierarchy && !go.isAsset) Deactivate(go);
+                DestroyTree(go);
+                go.transform.DetachFromParent();
+            }
+            else if (obj is Component c)
+            {
+                if (c is Transform) { DestroyNow(c.gameObject); return; }
+                if (c is MonoBehaviour mb)
+                {
+                    if (mb.onEnableCalled) { mb.onEnableCalled = false; Messages.Call(mb, "OnDisable"); }
+                    if (mb.awoken) Messages.Call(mb, "OnDestroy");
+                    Coroutines.StopAll(mb);
+                    Invokes.Cancel(mb, null);
+                    behaviours.Remove(mb);
+                }
+                c.gameObject.components.Remove(c);
+                c.destroyed = true;
+            }
+            else
+            {
+                obj.destroyed = true;
+            }
+        }
+
+        static void DestroyTree(GameObject go)
+        {
+            foreach (Transform child in go.transform.Children()) DestroyTree(child.gameObject);
+            foreach (Component c in go.components.ToList())
+            {
+                if (c is MonoBehaviour mb)
+                {
+                    if (mb.awoken) Messages.Call(mb, "OnDestroy");
+                    Coroutines.StopAll(mb);
+                    Invokes.Cancel(mb, null);
+                    behaviours.Remove(mb);
+                }
+                c.destroyed = true;
+            }
+            go.destroyed = true;
+            GameObject.Forget(go);
+        }
+    }
+}
