@@ -81,11 +81,6 @@ public class Blowing : MonoBehaviour
         tileMap.RefreshWalkBoxes();
     }
 
-    public List<Vector3> GetStream()
-    {
-        return stream;
-    }
-
     bool SameAs(List<Vector3> _other)
     {
         if (_other.Count != stream.Count)

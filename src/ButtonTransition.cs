@@ -68,11 +68,6 @@ public class ButtonTransition : MonoBehaviour
         StartSlide(inPosition + outOffset);
     }
 
-    public bool IsIn()
-    {
-        return isIn;
-    }
-
     void StartSlide(Vector3 _target)
     {
         if (running != null)

@@ -158,25 +158,17 @@ public static class GameStats
 
     public static int GetMoneyAvailable()
     {
-        return Mathf.Max(0, GetAlltimeCollected() - Data.moneySpent);
+        return GetAlltimeCollected() - Data.moneySpent;
     }
 
-    /// <summary>
-    /// Returns false and spends nothing when there is not enough money.
-    /// </summary>
-    public static bool SpendMoney(int _amount)
+    public static void SpendMoney(int _amount)
     {
-        if (_amount < 0 || _amount > GetMoneyAvailable())
-        {
-            return false;
-        }
         Data.moneySpent += _amount;
         SaveLoadManager.Save();
         if (OnMoneyRemoved != null)
         {
             OnMoneyRemoved();
         }
-        return true;
     }
 
     #endregion
@@ -203,11 +195,6 @@ public static class GameStats
     {
         Data.playerName = _name;
         SaveLoadManager.Save();
-    }
-
-    public static string GetPlayerPassword()
-    {
-        return Data.playerPassword;
     }
 
     public static void SetPlayerPassword(string _password)
@@ -237,15 +224,6 @@ public static class GameStats
         data.avatarId = _avatarId;
         data.playerMoney = _money;
         SaveLoadManager.Save();
-    }
-
-    /// <summary>
-    /// Back to the anonymous player.
-    /// </summary>
-    public static void LogOut()
-    {
-        SaveUserLocally("0", "Every One", 0, 0);
-        SetPlayerPassword("");
     }
 
     #endregion

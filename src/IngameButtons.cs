@@ -29,11 +29,6 @@ public class IngameButtons : MonoBehaviour
         if (talkButton) talkButton.SetActive(_value && talkable);
     }
 
-    public bool IsVisible()
-    {
-        return visible;
-    }
-
     void LateUpdate()
     {
         Follow();

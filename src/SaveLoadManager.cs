@@ -40,13 +40,10 @@ public static class SaveLoadManager
         string path = OSspecificVars.GetSaveFilePath();
         Directory.CreateDirectory(Path.GetDirectoryName(path));
         XmlSerializer serializer = new XmlSerializer(typeof(SaveData));
-        // Written beside the old file first, so a crash while writing keeps the last good save.
-        string tempPath = path + ".tmp";
-        using (FileStream stream = new FileStream(tempPath, FileMode.Create))
+        using (FileStream stream = new FileStream(path, FileMode.Create))
         {
             serializer.Serialize(stream, toSave);
         }
-        File.Move(tempPath, path, true);
     }
 
     /// <summary>
@@ -55,14 +52,6 @@ public static class SaveLoadManager
     /// </summary>
     public static void AddToStageToSaveData(StageInfo _info)
     {
-        if (_info == null || string.IsNullOrEmpty(_info.name))
-        {
-            return;
-        }
-        if (_info.collectedItems == null)
-        {
-            _info.collectedItems = new SaveableVector3[0];
-        }
         SaveData saveData = Load();
         int index = Array.FindIndex(saveData.stageInfos, s => s.name == _info.name);
         if (index >= 0)
@@ -87,39 +76,15 @@ public static class SaveLoadManager
 
     static SaveData ReadFile(string _path)
     {
-        SaveData loaded = null;
-        if (File.Exists(_path))
+        if (!File.Exists(_path))
         {
-            try
-            {
-                XmlSerializer serializer = new XmlSerializer(typeof(SaveData));
-                using (FileStream stream = new FileStream(_path, FileMode.Open))
-                {
-                    loaded = serializer.Deserialize(stream) as SaveData;
-                }
-            }
-            catch (Exception e)
-            {
-                Debug.LogError("Save file " + _path + " could not be read, starting fresh: " + e.Message);
-            }
+            return new SaveData();
         }
-        if (loaded == null)
+        XmlSerializer serializer = new XmlSerializer(typeof(SaveData));
+        using (FileStream stream = new FileStream(_path, FileMode.Open))
         {
-            loaded = new SaveData();
+            return (SaveData)serializer.Deserialize(stream);
         }
-        // Entries without a list come from hand-edited or older files.
-        if (loaded.stageInfos == null)
-        {
-            loaded.stageInfos = new StageInfo[0];
-        }
-        foreach (StageInfo info in loaded.stageInfos)
-        {
-            if (info.collectedItems == null)
-            {
-                info.collectedItems = new SaveableVector3[0];
-            }
-        }
-        return loaded;
     }
 
     #region settings
@@ -139,30 +104,18 @@ public static class SaveLoadManager
     }
 
     /// <summary>
-    /// Applies the saved display and audio settings. Without a file the defaults of GameSettings
-    /// are used with the largest supported resolution.
+    /// Applies the saved display and audio settings, as AppEntry's own LoadSettings does. Without a
+    /// file the defaults of GameSettings are used with the last supported resolution.
     /// </summary>
     public static void LoadSettings()
     {
         GameSettings settings = new GameSettings();
+        int resIndex = Screen.resolutions.Length - 1;
         string file = GetSettingsFile();
-        Resolution[] resolutions = Screen.resolutions;
-        int resIndex = resolutions.Length - 1;
         if (File.Exists(file))
         {
-            try
-            {
-                GameSettings loaded = JsonUtility.FromJson<GameSettings>(File.ReadAllText(file));
-                if (loaded != null)
-                {
-                    settings = loaded;
-                    resIndex = settings.resolutionIndex;
-                }
-            }
-            catch (Exception e)
-            {
-                Debug.LogError("Settings " + file + " could not be read: " + e.Message);
-            }
+            settings = JsonUtility.FromJson<GameSettings>(File.ReadAllText(file));
+            resIndex = settings.resolutionIndex;
         }
 
         // Stored volumes are percentages; 80 becomes a category volume of 0.8.
@@ -171,15 +124,7 @@ public static class SaveLoadManager
         AudioListener.volume = settings.soundOn ? 1f : 0f;
         QualitySettings.masterTextureLimit = settings.textureQuality;
 
-        // An index saved on a machine with more resolutions falls back to the largest one here.
-        if (resolutions.Length > 0)
-        {
-            if (resIndex < 0 || resIndex >= resolutions.Length)
-            {
-                resIndex = resolutions.Length - 1;
-            }
-            Screen.SetResolution(resolutions[resIndex].width, resolutions[resIndex].height, settings.fullscreen);
-        }
+        Screen.SetResolution(Screen.resolutions[resIndex].width, Screen.resolutions[resIndex].height, Screen.fullScreen);
         Screen.fullScreen = settings.fullscreen;
         QualitySettings.vSyncCount = settings.vSync ? 1 : 0;
     }

@@ -83,11 +83,6 @@ public class SaveManager : MonoBehaviour
         return undoUsed;
     }
 
-    public int GetSaveCount()
-    {
-        return saves.Count;
-    }
-
     public void Undo()
     {
         if (saves.Count == 0)

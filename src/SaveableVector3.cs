@@ -28,11 +28,6 @@ public class SaveableVector3
     {
     }
 
-    public Vector3 ToVector3()
-    {
-        return new Vector3(x, y, z);
-    }
-
     public override bool Equals(object obj)
     {
         SaveableVector3 other = obj as SaveableVector3;

@@ -30,11 +30,6 @@ public class Selector : MonoBehaviour
         }
     }
 
-    public Transform GetTarget()
-    {
-        return target;
-    }
-
     // LateUpdate, so the marker follows the hero after it has moved this frame.
     void LateUpdate()
     {

@@ -116,11 +116,6 @@ public static class StaticGameVar
         }
     }
 
-    public static string GetShownText()
-    {
-        return lastText;
-    }
-
     public static void ShowNoConnection(bool _input)
     {
         if (_input != noConnection)
@@ -128,11 +123,6 @@ public static class StaticGameVar
             Debug.Log(_input ? "[message] no connection to the server" : "[message] connected to the server");
         }
         noConnection = _input;
-    }
-
-    public static bool HasNoConnection()
-    {
-        return noConnection;
     }
 
     #endregion
@@ -158,11 +148,6 @@ public static class StaticGameVar
     public static void SetCurrentLevelCanBeFinished(bool _input)
     {
         currentLevelCanBeFinished = _input;
-    }
-
-    public static bool GetCurrentLevelCanBeFinished()
-    {
-        return currentLevelCanBeFinished;
     }
 
     #endregion
