@@ -24,9 +24,6 @@ namespace UnityEngine.StandIn
         /// <summary>The folder behind Application.persistentDataPath and PlayerPrefs.</summary>
         public static string DataPath { get; set; } = Path.Combine(Directory.GetCurrentDirectory(), "data");
 
-        /// <summary>Called once a frame, after LateUpdate, so the player can run OnGUI and such.</summary>
-        public static event Action EndOfFrame;
-
         /// <summary>The build's scenes in order, each with the method that builds it (what a scene file holds).</summary>
         public static void RegisterScene(string sceneName, Action build) { SceneManagement.SceneManager.RegisterScene(sceneName, build); }
 
@@ -68,7 +65,6 @@ namespace UnityEngine.StandIn
             GuiFeed.BeginPass();
             foreach (MonoBehaviour mb in Snapshot()) if (mb.started && Runs(mb)) Messages.Call(mb, "OnGUI");
             GuiFeed.EndPass();
-            EndOfFrame?.Invoke();
             Coroutines.Run(true);
             RunDestroys();
             SceneManagement.SceneManager.RunPendingLoad();
