@@ -28,7 +28,6 @@ public static class StaticGameVar
     private static GetDataFromServer.UserInfos currentUserInfo;
     private static bool currentLevelCanBeFinished;
 
-    private static string lastText = "";
     private static bool noConnection;
 
     #region story
@@ -107,12 +106,11 @@ public static class StaticGameVar
     /// </summary>
     public static void ShowText(string _text)
     {
-        lastText = _text ?? "";
-        Debug.Log("[message] " + lastText);
+        Debug.Log("[message] " + _text);
         OkOverlayBox box = Object.FindObjectOfType<OkOverlayBox>();
-        if (box != null && lastText != "")
+        if (box != null && !string.IsNullOrEmpty(_text))
         {
-            box.SetOverlayText(lastText);
+            box.SetOverlayText(_text);
         }
     }
 

@@ -26,37 +26,22 @@ public class UnlockAchievement : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Returns the achievements granted by this call.
-    /// </summary>
-    public List<AchievementEnum> tryToUnlockAchievments()
+    public void tryToUnlockAchievments()
     {
-        List<AchievementEnum> unlocked = new List<AchievementEnum>();
+        bool anyNew = false;
         foreach (AchievementEnum id in AchievementChecker.CheckForAchivements())
         {
             Achievement achievement = achievements.Find(a => a.AchievementID == id);
-            if (achievement == null || achievement.Achieved)
-            {
-                continue;
-            }
-            bool achieved;
-            // Steam may already have it from another machine.
-            if (SteamUserStats.GetAchievement(achievement.Name, out achieved) && achieved)
+            if (!achievement.Achieved && SteamUserStats.SetAchievement(achievement.Name))
             {
                 achievement.Achieved = true;
-                continue;
-            }
-            if (SteamUserStats.SetAchievement(achievement.Name))
-            {
-                achievement.Achieved = true;
-                unlocked.Add(id);
+                anyNew = true;
             }
         }
         // Nothing reaches the Steam overlay until the stats are stored.
-        if (unlocked.Count > 0)
+        if (anyNew)
         {
             SteamUserStats.StoreStats();
         }
-        return unlocked;
     }
 }
