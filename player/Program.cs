@@ -8,6 +8,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -24,9 +25,10 @@ public static class Program
         return 0;
     }
 
-    /// <summary>Starts the game with its data in dataFolder and runs the commands of input until quit.</summary>
+    /// <summary>Starts the game, as clean as a new process, with its data in dataFolder and runs the commands of input until quit.</summary>
     public static void Run(TextReader input, string dataFolder, string firstScene)
     {
+        EngineLoop.ResetDomain(typeof(AppEntry).Assembly, typeof(Program).Assembly);
         EngineLoop.SetDataPath(Path.GetFullPath(dataFolder));
         Scenes.Register();
         if (firstScene != null) EngineLoop.LoadFirstScene(firstScene);
@@ -66,6 +68,7 @@ public static class Program
             case "up": InputFeed.Release(KeyCode.Mouse0); EngineLoop.Step(); break;
             case "key": InputFeed.Press(InputFeed.ParseKey(arg)); EngineLoop.Run(2); break;
             case "axis": InputFeed.SetAxis(parts[0], Number(parts[1])); break;
+            case "set": Set(parts[0], Number(parts[1])); break;
             case "type": InputFeed.Type(arg); GuiFeed.Type(arg); EngineLoop.Step(); break;
             case "gui": GuiFeed.PressButton(arg); EngineLoop.Step(); break;
             case "dump": Dump(); break;
@@ -90,6 +93,19 @@ public static class Program
         IClickable control = go.GetComponents<IClickable>().FirstOrDefault();
         if (control == null) { Console.WriteLine("player: " + name + " is not clickable"); return; }
         control.Click();
+        EngineLoop.Step();
+    }
+
+    /// <summary>Moves a Slider or a Dropdown to a value, as a drag or a choice does: onValueChanged fires.</summary>
+    static void Set(string name, float value)
+    {
+        GameObject go = FindActive(name);
+        if (go == null) return;
+        Slider slider = go.GetComponent<Slider>();
+        Dropdown dropdown = go.GetComponent<Dropdown>();
+        if (slider != null) slider.value = value;
+        else if (dropdown != null) dropdown.value = (int)value;
+        else { Console.WriteLine("player: " + name + " is no slider or dropdown"); return; }
         EngineLoop.Step();
     }
 
@@ -120,6 +136,14 @@ public static class Program
         sb.Append(new string(' ', depth * 2)).Append(go.name).Append(' ').Append(go.transform.position.ToString());
         foreach (IShowsText text in go.GetComponents<IShowsText>())
             if (!string.IsNullOrEmpty(text.ShownText)) sb.Append(" \"").Append(text.ShownText.Replace("\n", "\\n")).Append('"');
+        foreach (Component c in go.GetComponents<Component>())
+        {
+            if (c is Toggle toggle) sb.Append(toggle.isOn ? " [on]" : " [off]");
+            else if (c is tk2dUIToggleButton toggleButton) sb.Append(toggleButton.IsOn ? " [on]" : " [off]");
+            else if (c is Slider slider) sb.Append(" [value " + slider.value.ToString(CultureInfo.InvariantCulture) + "]");
+            else if (c is Dropdown dropdown) sb.Append(" [option " + dropdown.value + "]");
+            if (c is Selectable selectable && !selectable.interactable) sb.Append(" [not interactable]");
+        }
         if (go.GetComponents<IClickable>().Length > 0) sb.Append(" [clickable]");
         sb.Append('\n');
         foreach (Transform child in go.transform) DumpObject(child.gameObject, depth + 1, sb);

@@ -1,12 +1,13 @@
 // The scene stand-ins: scene files are not written, so the player holds the build's scene list in
 // order and, for each scene, a method that creates the objects that the scene's scripts look up or
-// are handed in the inspector, and nothing else. Art is a blank placeholder.
+// are handed in the inspector, and nothing else. Art is a blank placeholder. The scenes of a job have
+// a file of their own beside this one (MenuScenes.cs, ...).
 using System;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 
-public static class Scenes
+public static partial class Scenes
 {
     static bool registered;
 
@@ -15,7 +16,11 @@ public static class Scenes
         if (registered) return;
         registered = true;
         EngineLoop.RegisterScene("Boot", Boot);
-        EngineLoop.RegisterScene("StartScreen", () => Camera("Main Camera"));
+        EngineLoop.RegisterScene("StartScreen", StartScreen);
+        EngineLoop.RegisterScene("Settings", Settings);
+        EngineLoop.RegisterScene("About", About);
+        EngineLoop.RegisterScene("WorldMap_02", () => Camera("Main Camera"));
+        EngineLoop.RegisterScene("OpenWorld02", () => Camera("Main Camera"));
     }
 
     static GameObject Make(string name, Transform parent = null)
@@ -38,6 +43,31 @@ public static class Scenes
         return cam;
     }
 
+    /// <summary>An asset (a prefab) with one component: never awake, never found, copied by Instantiate.</summary>
+    static T Prefab<T>(string name) where T : Component
+    {
+        EngineLoop.CreatingAssets = true;
+        try
+        {
+            return Make<T>(name);
+        }
+        finally
+        {
+            EngineLoop.CreatingAssets = false;
+        }
+    }
+
+    /// <summary>The door that closes over every scene change, as each scene holds it.</summary>
+    static DoorBlende Door(Transform canvas)
+    {
+        DoorBlende door = Make<DoorBlende>("DoorBlende", canvas);
+        door._animatonComp = door.gameObject.AddComponent<Animation>();
+        door._loadingLabel = Make("LoadingLabel", door.transform);
+        door._loadingLabel.SetActive(false);
+        door.loadingBar = Make<Image>("LoadingBar", door.transform);
+        return door;
+    }
+
     /// <summary>Build index 0: the intro with the title, the language and settings, then the door.</summary>
     static void Boot()
     {
@@ -46,11 +76,7 @@ public static class Scenes
         Make<AudioController>("AudioController");
         Transform canvas = Make("Canvas").transform;
 
-        DoorBlende door = Make<DoorBlende>("DoorBlende", canvas);
-        door._animatonComp = door.gameObject.AddComponent<Animation>();
-        door._loadingLabel = Make("LoadingLabel", door.transform);
-        door._loadingLabel.SetActive(false);
-        door.loadingBar = Make<Image>("LoadingBar", door.transform);
+        DoorBlende door = Door(canvas);
 
         CanvasGroup titleFade = Make<CanvasGroup>("Title", canvas);
         Animator titleAnimation = Make<Animator>("TitleAnimation", titleFade.transform);

@@ -27,7 +27,7 @@ public class InputManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Applies the same five bindings the settings screen applies when it opens. Start rather than
+    /// Applies the same six bindings the settings screen applies when it opens. Start rather than
     /// Awake, because the save folder depends on the Steam user, which the boot scene sets up.
     /// </summary>
     void Start()
@@ -42,7 +42,8 @@ public class InputManager : MonoBehaviour
         SetButtonForKey("Undo", (KeyCode)saved.UndoId);
         SetButtonForKey("RotateLeft", (KeyCode)saved.RotateLeftId);
         SetButtonForKey("RotateRight", (KeyCode)saved.RotateRightId);
-        SetButtonForKey("Zoom", (KeyCode)saved.ZoomIn);
+        SetButtonForKey("ZoomIn", (KeyCode)saved.ZoomIn);
+        SetButtonForKey("ZoomOut", (KeyCode)saved.ZoomOut);
     }
 
     /// <summary>

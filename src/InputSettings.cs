@@ -13,6 +13,6 @@ public class InputSettings
     public int UndoId = (int)KeyCode.U;
     public int RotateRightId = (int)KeyCode.E;
     public int RotateLeftId = (int)KeyCode.Q;
-    public int ZoomIn = (int)KeyCode.Z;
+    public int ZoomIn = (int)KeyCode.R;
     public int ZoomOut = (int)KeyCode.F;
 }

@@ -90,17 +90,11 @@ public static class SaveLoadManager
     #region settings
 
     /// <summary>
-    /// The settings screen writes gamesettings.json into the Steam user's folder; older builds (and
-    /// the sound toggle) keep it directly in persistentDataPath. The user's file wins.
+    /// The settings screen and the sound toggle both keep gamesettings.json in the Steam user's folder.
     /// </summary>
     static string GetSettingsFile()
     {
-        string userFile = OSspecificVars.GetDirectoryFilePath() + "/gamesettings.json";
-        if (File.Exists(userFile))
-        {
-            return userFile;
-        }
-        return Application.persistentDataPath + "/gamesettings.json";
+        return OSspecificVars.GetDirectoryFilePath() + "/gamesettings.json";
     }
 
     /// <summary>

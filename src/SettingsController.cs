@@ -367,7 +367,8 @@ public class SettingsController : MonoBehaviour {
             _inputManager.SetButtonForKey("Undo", (KeyCode)inputSettings.UndoId);
             _inputManager.SetButtonForKey("RotateLeft", (KeyCode)inputSettings.RotateLeftId);
             _inputManager.SetButtonForKey("RotateRight", (KeyCode)inputSettings.RotateRightId);
-            _inputManager.SetButtonForKey("Zoom", (KeyCode)inputSettings.ZoomIn);
+            _inputManager.SetButtonForKey("ZoomIn", (KeyCode)inputSettings.ZoomIn);
+            _inputManager.SetButtonForKey("ZoomOut", (KeyCode)inputSettings.ZoomOut);
         }
         foreach (InputBindButton keys in bindButtons) {
             keys.UpdateLabel();
@@ -394,6 +395,7 @@ public class SettingsController : MonoBehaviour {
         fxVolumeSlider.value = gameSettings.fxVolume;
         qualityDropDown.value = qIndex;
         resDropdown.value = index;
+        gameSettings.resolutionIndex = resDropdown.value;
         fullscreenToggle.isOn = gameSettings.fullscreen;
         vSyncToggle.isOn = gameSettings.vSync;
         audioToggle.isOn = gameSettings.soundOn;

@@ -158,7 +158,7 @@ public class StartMenu : MonoBehaviour
     {
         foreach (ButtonTransition t in buttons)
         {
-            t.GoIn();
+            t.GoOut();
         }
     }
 

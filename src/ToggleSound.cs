@@ -42,8 +42,8 @@ public class ToggleSound : MonoBehaviour {
 				// Defaults apply when no settings file exists yet.
 				gameSettings = new GameSettings ();
 
-				if (File.Exists (Application.persistentDataPath + "/gamesettings.json")) {					
-						gameSettings = JsonUtility.FromJson<GameSettings> (File.ReadAllText (Application.persistentDataPath + "/gamesettings.json"));
+				if (File.Exists (OSspecificVars.GetDirectoryFilePath () + "/gamesettings.json")) {					
+						gameSettings = JsonUtility.FromJson<GameSettings> (File.ReadAllText (OSspecificVars.GetDirectoryFilePath () + "/gamesettings.json"));
 				}
 
 				_toggleButton.IsOn = gameSettings.soundOn;
@@ -52,7 +52,7 @@ public class ToggleSound : MonoBehaviour {
 		void SaveSettings ()
 		{
 				string json = JsonUtility.ToJson (gameSettings, true);
-				File.WriteAllText (Application.persistentDataPath + "/gamesettings.json", json);
+				File.WriteAllText (OSspecificVars.GetDirectoryFilePath () + "/gamesettings.json", json);
 		}
 
 }

@@ -5,8 +5,8 @@ using UnityEngine;
 
 public class AudioController : MonoBehaviour
 {
-    static readonly Dictionary<string, float> categoryVolumes = new Dictionary<string, float>();
-    static readonly Dictionary<string, float> playingUntil = new Dictionary<string, float>();
+    static Dictionary<string, float> categoryVolumes = new Dictionary<string, float>();
+    static Dictionary<string, float> playingUntil = new Dictionary<string, float>();
     const float ClipLength = 2f;
 
     public static AudioObject Play(string audioID) { return Play(audioID, Vector3.zero, null); }

@@ -53,7 +53,7 @@ namespace DG.Tweening
     internal class TweenRunner : MonoBehaviour
     {
         static TweenRunner instance;
-        static readonly List<Tween> tweens = new List<Tween>();
+        static List<Tween> tweens = new List<Tween>();
 
         internal static void Add(Tween tween)
         {

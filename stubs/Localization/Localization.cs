@@ -8,7 +8,7 @@ using UnityEngine;
 public static class Localization
 {
     static string[] languages = new string[0];
-    static readonly Dictionary<string, string[]> table = new Dictionary<string, string[]>();
+    static Dictionary<string, string[]> table = new Dictionary<string, string[]>();
     static string current;
     static int column = -1;
 

@@ -77,7 +77,7 @@ namespace Steamworks
 
     public static class SteamUserStats
     {
-        static readonly HashSet<string> achieved = new HashSet<string>();
+        static HashSet<string> achieved = new HashSet<string>();
 
         public static bool SetAchievement(string name)
         {

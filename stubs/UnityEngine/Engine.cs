@@ -125,7 +125,7 @@ namespace UnityEngine
 
     public static class Resources
     {
-        static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
+        static Dictionary<string, Object> registered = new Dictionary<string, Object>();
 
         internal static void Register(string path, Object asset) { registered[path] = asset; }
 
@@ -209,7 +209,7 @@ namespace UnityEngine
 
     public static class Screen
     {
-        static readonly Resolution[] supported =
+        static Resolution[] supported =
         {
             new Resolution { width = 1280, height = 720, refreshRate = 60 },
             new Resolution { width = 1600, height = 900, refreshRate = 60 },

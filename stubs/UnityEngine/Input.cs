@@ -44,17 +44,17 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
-        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        internal static readonly List<Touch> touchList = new List<Touch>();
+        internal static HashSet<KeyCode> held = new HashSet<KeyCode>();
+        internal static HashSet<KeyCode> down = new HashSet<KeyCode>();
+        internal static HashSet<KeyCode> up = new HashSet<KeyCode>();
+        internal static Dictionary<string, float> axes = new Dictionary<string, float>();
+        internal static List<Touch> touchList = new List<Touch>();
         internal static Vector3 mouse = new Vector3(960, 540, 0);
         internal static Vector3 lastMouse = new Vector3(960, 540, 0);
         internal static string typed = "";
 
         // Positive and negative keys of each button and axis.
-        static readonly Dictionary<string, KeyCode[][]> buttons = new Dictionary<string, KeyCode[][]>
+        static Dictionary<string, KeyCode[][]> buttons = new Dictionary<string, KeyCode[][]>
         {
             { "Fire1", new[] { new[] { KeyCode.Mouse0, KeyCode.LeftControl }, new KeyCode[0] } },
             { "Fire2", new[] { new[] { KeyCode.Mouse1, KeyCode.LeftAlt }, new KeyCode[0] } },

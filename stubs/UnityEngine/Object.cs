@@ -105,7 +105,7 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        static readonly List<GameObject> all = new List<GameObject>();
+        static List<GameObject> all = new List<GameObject>();
         internal readonly List<Component> components = new List<Component>();
         internal Transform transformComponent;
         internal bool isAsset;

@@ -10,8 +10,8 @@ namespace UnityEngine
 {
     public class Shader : Object
     {
-        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
-        static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
+        static Dictionary<string, int> ids = new Dictionary<string, int>();
+        static Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
 
         public static int PropertyToID(string name)
         {

@@ -34,8 +34,8 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         internal const int DontDestroyOnLoadHandle = -1;
-        static readonly List<KeyValuePair<string, Action>> table = new List<KeyValuePair<string, Action>>();
-        static readonly Dictionary<int, int> loaded = new Dictionary<int, int>(); // handle -> build index
+        static List<KeyValuePair<string, Action>> table = new List<KeyValuePair<string, Action>>();
+        static Dictionary<int, int> loaded = new Dictionary<int, int>(); // handle -> build index
         static int nextHandle = 1;
         static int activeHandle;
         static AsyncOperation pending;

@@ -18,7 +18,7 @@ public class iTween : MonoBehaviour
 
     enum Kind { Scale, PunchScale, ShakePosition, Color }
 
-    static readonly System.Random shakeRandom = new System.Random(7);
+    static System.Random shakeRandom = new System.Random(7);
 
     Kind kind;
     Vector3 amount;

@@ -2,8 +2,9 @@
 // tk2dUIScrollableArea, tk2dButton). A tk2dUIItem takes the mouse through its collider: the main
 // camera's ray through the mouse position finds the collider under the pointer once a frame (a
 // disabled collider takes no input); a press on the item fires OnDown, the release over it OnUp and
-// OnClick, and the pointer entering and leaving fires OnHoverOver and OnHoverOut. The player's
-// `click` presses an item the same way (IClickable).
+// OnClick, and the pointer entering and leaving fires OnHoverOver and OnHoverOut. Beside the events, an
+// item sends the named messages to its message target (sendMessageTarget), as a scene wires buttons to
+// scripts. The player's `click` presses an item the same way (IClickable).
 using System;
 using System.Linq;
 using UnityEngine;
@@ -17,6 +18,14 @@ public class tk2dUIItem : MonoBehaviour, IClickable
     public event Action OnHoverOver;
     public event Action OnHoverOut;
     public event Action<tk2dUIItem> OnClickUIItem;
+
+    // The message target: on a press, release over the item, click and any release, the object gets the
+    // message of that name (none when empty), with this item as its argument.
+    public GameObject sendMessageTarget;
+    public string SendMessageOnDownMethodName = "";
+    public string SendMessageOnUpMethodName = "";
+    public string SendMessageOnClickMethodName = "";
+    public string SendMessageOnReleaseMethodName = "";
 
     bool isPressed, isHovered;
 
@@ -43,16 +52,27 @@ public class tk2dUIItem : MonoBehaviour, IClickable
     {
         isPressed = true;
         if (OnDown != null) OnDown();
+        Send(SendMessageOnDownMethodName);
+    }
+
+    void Send(string methodName)
+    {
+        if (sendMessageTarget != null && !string.IsNullOrEmpty(methodName)) sendMessageTarget.SendMessage(methodName, this, SendMessageOptions.RequireReceiver);
     }
 
     void Release(bool over)
     {
         if (!isPressed) return;
         isPressed = false;
-        if (!over) return;
-        if (OnUp != null) OnUp();
-        if (OnClick != null) OnClick();
-        if (OnClickUIItem != null) OnClickUIItem(this);
+        if (over)
+        {
+            if (OnUp != null) OnUp();
+            Send(SendMessageOnUpMethodName);
+            if (OnClick != null) OnClick();
+            if (OnClickUIItem != null) OnClickUIItem(this);
+            Send(SendMessageOnClickMethodName);
+        }
+        Send(SendMessageOnReleaseMethodName);
     }
 
     void Update()

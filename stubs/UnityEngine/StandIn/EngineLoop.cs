@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine.StandIn
 {
@@ -14,8 +15,8 @@ namespace UnityEngine.StandIn
     {
         public const float FrameTime = 1f / 60f;
 
-        static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-        static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
+        static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        static List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
         static int loadingDepth;
 
         /// <summary>Objects made while this is set are assets (prefabs): never awake, never found.</summary>
@@ -42,6 +43,25 @@ namespace UnityEngine.StandIn
 
         /// <summary>Points the data folder elsewhere and forgets what PlayerPrefs had read.</summary>
         public static void SetDataPath(string path) { DataPath = path; PlayerPrefs.Reload(); }
+
+        /// <summary>A start as clean as a new process: every object is forgotten, and the static fields of
+        /// the engine stand-in and of the given script assemblies go back to their initial values, as a
+        /// new start of the player (or Unity's domain reload) has them. A type whose static fields are
+        /// readonly holds only fixed values and is left as it is. The runtime runs a type initializer only
+        /// once, so it is called here through its code pointer.</summary>
+        public static unsafe void ResetDomain(params Assembly[] scripts)
+        {
+            foreach (Assembly assembly in scripts.Append(typeof(EngineLoop).Assembly).Distinct())
+                foreach (Type type in assembly.GetTypes())
+                {
+                    if (type.ContainsGenericParameters) continue;
+                    FieldInfo[] fields = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                    if (fields.Length == 0 || fields.Any(f => f.IsInitOnly)) continue;
+                    foreach (FieldInfo f in fields.Where(f => !f.IsLiteral))
+                        f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                    if (type.TypeInitializer != null) ((delegate*<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer())();
+                }
+        }
 
         /// <summary>Runs one frame.</summary>
         public static void Step()

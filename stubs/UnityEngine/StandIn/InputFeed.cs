@@ -6,9 +6,9 @@ namespace UnityEngine.StandIn
 {
     public static class InputFeed
     {
-        static readonly List<KeyCode> toPress = new List<KeyCode>();
-        static readonly List<KeyCode> toRelease = new List<KeyCode>();
-        static readonly List<KeyCode> releaseAfter = new List<KeyCode>();
+        static List<KeyCode> toPress = new List<KeyCode>();
+        static List<KeyCode> toRelease = new List<KeyCode>();
+        static List<KeyCode> releaseAfter = new List<KeyCode>();
         static string toType = "";
 
         public static KeyCode ParseKey(string name) { return Input.KeyOf(name); }

@@ -12,7 +12,7 @@ namespace UnityEngine.StandIn
     public static class Messages
     {
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-        static readonly Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
+        static Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
 
         internal static MethodInfo Find(Type type, string name, int parameters)
         {
@@ -58,7 +58,7 @@ namespace UnityEngine.StandIn
 
     internal static class Coroutines
     {
-        static readonly List<Coroutine> running = new List<Coroutine>();
+        static List<Coroutine> running = new List<Coroutine>();
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
@@ -146,7 +146,7 @@ namespace UnityEngine.StandIn
     internal static class Invokes
     {
         class Pending { public MonoBehaviour owner; public string method; public float at; public float repeat; }
-        static readonly List<Pending> pending = new List<Pending>();
+        static List<Pending> pending = new List<Pending>();
 
         internal static void Add(MonoBehaviour owner, string method, float delay, float repeat)
         {
