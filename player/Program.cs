@@ -1,6 +1,7 @@
 // The start: stands in for the Unity player. It registers the build's scenes (Scenes.cs), loads the
 // first one and runs the frame loop, reading one command a line from standard input (see README.md).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -79,11 +80,35 @@ public static class Program
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
+    /// <summary>The active objects in the order dump prints them: the scene's roots, then the kept ones, each depth first.</summary>
+    static List<GameObject> ActiveObjects()
+    {
+        List<GameObject> found = new List<GameObject>();
+        foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects().Concat(EngineLoop.PersistentRoots()))
+            Collect(root, found);
+        return found;
+    }
+
+    static void Collect(GameObject go, List<GameObject> found)
+    {
+        if (!go.activeInHierarchy) return;
+        found.Add(go);
+        foreach (Transform child in go.transform) Collect(child.gameObject, found);
+    }
+
+    /// <summary>NAME, a path ending in it (Page0/NAME), and NAME#N for the Nth of several (dump numbers them).</summary>
     static GameObject FindActive(string name)
     {
-        GameObject go = GameObject.Find(name);
+        int hash = name.LastIndexOf('#'), n = 1;
+        string[] path = (hash > 0 && int.TryParse(name.Substring(hash + 1), out n) ? name.Substring(0, hash) : name).Split('/');
+        GameObject go = ActiveObjects().Where(g => Matches(g.transform, path, path.Length - 1)).Skip(Math.Max(n, 1) - 1).FirstOrDefault();
         if (go == null) Console.WriteLine("player: no active object " + name);
         return go;
+    }
+
+    static bool Matches(Transform t, string[] path, int last)
+    {
+        return t != null && t.name == path[last] && (last == 0 || Matches(t.parent, path, last - 1));
     }
 
     static void Click(string name)
@@ -124,16 +149,26 @@ public static class Program
     {
         Scene scene = SceneManager.GetActiveScene();
         StringBuilder sb = new StringBuilder("scene " + scene.name + " (" + scene.buildIndex + ")\n");
-        foreach (GameObject root in scene.GetRootGameObjects().Concat(EngineLoop.PersistentRoots()))
-            DumpObject(root, 1, sb);
+        List<GameObject> active = ActiveObjects();
+        Dictionary<GameObject, int> numbers = new Dictionary<GameObject, int>();
+        foreach (IGrouping<string, GameObject> named in active.GroupBy(g => g.name).Where(g => g.Count() > 1))
+        {
+            int n = 0;
+            foreach (GameObject go in named) numbers[go] = ++n;
+        }
+        foreach (GameObject go in active)
+        {
+            int depth = 1;
+            for (Transform t = go.transform.parent; t != null; t = t.parent) depth++;
+            DumpObject(go, depth, numbers.ContainsKey(go) ? go.name + "#" + numbers[go] : go.name, sb);
+        }
         foreach (string label in GuiFeed.LastPass) sb.Append("  gui \"" + label + "\"\n");
         Console.Write(sb.ToString());
     }
 
-    static void DumpObject(GameObject go, int depth, StringBuilder sb)
+    static void DumpObject(GameObject go, int depth, string name, StringBuilder sb)
     {
-        if (!go.activeInHierarchy) return;
-        sb.Append(new string(' ', depth * 2)).Append(go.name).Append(' ').Append(go.transform.position.ToString());
+        sb.Append(new string(' ', depth * 2)).Append(name).Append(' ').Append(go.transform.position.ToString());
         foreach (IShowsText text in go.GetComponents<IShowsText>())
             if (!string.IsNullOrEmpty(text.ShownText)) sb.Append(" \"").Append(text.ShownText.Replace("\n", "\\n")).Append('"');
         foreach (Component c in go.GetComponents<Component>())
@@ -142,10 +177,12 @@ public static class Program
             else if (c is tk2dUIToggleButton toggleButton) sb.Append(toggleButton.IsOn ? " [on]" : " [off]");
             else if (c is Slider slider) sb.Append(" [value " + slider.value.ToString(CultureInfo.InvariantCulture) + "]");
             else if (c is Dropdown dropdown) sb.Append(" [option " + dropdown.value + "]");
+            else if (c is SpriteRenderer sprite && sprite.enabled && sprite.sprite != null) sb.Append(" [sprite " + sprite.sprite.name + "]");
+            else if (c is tk2dBaseSprite tk2d && tk2d.CurrentSprite.name != "") sb.Append(" [sprite " + tk2d.CurrentSprite.name + "]");
             if (c is Selectable selectable && !selectable.interactable) sb.Append(" [not interactable]");
         }
-        if (go.GetComponents<IClickable>().Length > 0) sb.Append(" [clickable]");
+        Collider collider = go.GetComponent<Collider>();
+        if (go.GetComponents<IClickable>().Length > 0 && (collider == null || collider.enabled)) sb.Append(" [clickable]");
         sb.Append('\n');
-        foreach (Transform child in go.transform) DumpObject(child.gameObject, depth + 1, sb);
     }
 }

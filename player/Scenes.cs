@@ -9,18 +9,17 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    static bool registered;
-
     public static void Register()
     {
-        if (registered) return;
-        registered = true;
         EngineLoop.RegisterScene("Boot", Boot);
         EngineLoop.RegisterScene("StartScreen", StartScreen);
         EngineLoop.RegisterScene("Settings", Settings);
         EngineLoop.RegisterScene("About", About);
-        EngineLoop.RegisterScene("WorldMap_02", () => Camera("Main Camera"));
+        EngineLoop.RegisterScene("WorldMap_02", WorldMap);
         EngineLoop.RegisterScene("OpenWorld02", () => Camera("Main Camera"));
+        EngineLoop.RegisterScene("HillSelect", HillSelect);
+        EngineLoop.RegisterScene("LevelSelect", NodeMap);
+        foreach (string stage in StageList.GetAllLevels()) EngineLoop.RegisterScene(stage, () => Camera("Main Camera"));
     }
 
     static GameObject Make(string name, Transform parent = null)

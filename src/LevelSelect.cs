@@ -391,6 +391,7 @@ public class LevelSelect : MonoBehaviour
     public void TriggerLoadLevel(string _levelToLoad)
     {
         triggerdLevelToLoad = _levelToLoad;
+        StaticGameVar.nextStageType = GameStateHandlerV02.TypesOfStage.regularStory;
 
         AudioController.StopAll();
 

@@ -163,6 +163,7 @@ public class LevelSelectManager : MonoBehaviour {
     void TriggerLoad () {
 
         StaticGameVar.nextStageType = GameStateHandlerV02.TypesOfStage.regularStory;
+        StageList.SetActiveSector(StageList.GetSectorOfLevel(selectedNode.GetLevelName()));
 
         if(selectedNode.GetStartCutscene() != "")
         {

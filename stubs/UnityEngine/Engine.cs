@@ -1,5 +1,6 @@
 // Stand-in for the small engine services of UnityEngine: Time (a fixed step of 1/60 s per frame),
-// Debug (to standard output), Application (persistentDataPath in the player's data folder),
+// Debug (to standard output), Application (persistentDataPath in the player's data folder, the
+// desktop platform the game is built for: WindowsPlayer),
 // Resources (text assets read from src/Resources/ beside the build), TextAsset, PlayerPrefs (a file
 // in the data folder), Screen, the yield instructions, AsyncOperation and the inspector attributes.
 using System;
@@ -88,7 +89,7 @@ namespace UnityEngine
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\').Replace('\\', '/'); } }
         public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
         public static string temporaryCachePath { get { return persistentDataPath + "/cache"; } }
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
