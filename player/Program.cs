@@ -29,26 +29,38 @@ public static class Program
     /// <summary>Starts the game, as clean as a new process, with its data in dataFolder and runs the commands of input until quit.</summary>
     public static void Run(TextReader input, string dataFolder, string firstScene)
     {
-        EngineLoop.ResetDomain(typeof(AppEntry).Assembly, typeof(Program).Assembly);
-        EngineLoop.SetDataPath(Path.GetFullPath(dataFolder));
-        Scenes.Register();
-        if (firstScene != null) EngineLoop.LoadFirstScene(firstScene);
-        else EngineLoop.LoadFirstScene(0);
+        Start(dataFolder, firstScene);
         string line;
         while (!EngineLoop.QuitRequested && (line = input.ReadLine()) != null)
         {
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
-            Console.WriteLine("> " + line);
-            if (line == "quit") break;
-            try
-            {
-                Execute(line);
-            }
-            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
-            {
-                Console.WriteLine("player: " + e.Message);
-            }
+            if (line == "quit") { Console.WriteLine("> " + line); break; }
+            Command(line);
+        }
+    }
+
+    /// <summary>Loads the first scene (build index 0 unless named) of a new start.</summary>
+    public static void Start(string dataFolder, string firstScene)
+    {
+        EngineLoop.ResetDomain(typeof(AppEntry).Assembly, typeof(Program).Assembly);
+        EngineLoop.SetDataPath(Path.GetFullPath(dataFolder));
+        Scenes.Register();
+        if (firstScene != null) EngineLoop.LoadFirstScene(firstScene);
+        else EngineLoop.LoadFirstScene(0);
+    }
+
+    /// <summary>Runs one command line; a malformed one is reported and skipped.</summary>
+    public static void Command(string line)
+    {
+        Console.WriteLine("> " + line);
+        try
+        {
+            Execute(line);
+        }
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+        {
+            Console.WriteLine("player: " + e.Message);
         }
     }
 
@@ -68,7 +80,9 @@ public static class Program
             case "down": InputFeed.Hold(KeyCode.Mouse0); EngineLoop.Step(); break;
             case "up": InputFeed.Release(KeyCode.Mouse0); EngineLoop.Step(); break;
             case "key": InputFeed.Press(InputFeed.ParseKey(arg)); EngineLoop.Run(2); break;
-            case "axis": InputFeed.SetAxis(parts[0], Number(parts[1])); break;
+            case "hold": InputFeed.Hold(InputFeed.ParseKey(arg)); EngineLoop.Step(); break;
+            case "release": InputFeed.Release(InputFeed.ParseKey(arg)); EngineLoop.Step(); break;
+            case "axis": InputFeed.SetAxis(arg.Substring(0, arg.LastIndexOf(' ')), Number(parts[parts.Length - 1])); break;
             case "set": Set(parts[0], Number(parts[1])); break;
             case "type": InputFeed.Type(arg); GuiFeed.Type(arg); EngineLoop.Step(); break;
             case "gui": GuiFeed.PressButton(arg); EngineLoop.Step(); break;
@@ -134,12 +148,22 @@ public static class Program
         EngineLoop.Step();
     }
 
-    static void Tap(string name)
+    /// <summary>A tap on the object NAME, or on the world point X Y Z, as the main camera shows it.</summary>
+    static void Tap(string arg)
     {
-        GameObject go = FindActive(name);
-        if (go == null) return;
+        string[] xyz = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        float unused;
+        Vector3 point;
+        if (xyz.Length == 3 && xyz.All(v => float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out unused)))
+            point = new Vector3(Number(xyz[0]), Number(xyz[1]), Number(xyz[2]));
+        else
+        {
+            GameObject go = FindActive(arg);
+            if (go == null) return;
+            point = go.transform.position;
+        }
         Camera cam = Camera.main;
-        Vector3 p = cam != null ? cam.WorldToScreenPoint(go.transform.position) : go.transform.position;
+        Vector3 p = cam != null ? cam.WorldToScreenPoint(point) : point;
         InputFeed.MoveMouse(p.x, p.y);
         InputFeed.Press(KeyCode.Mouse0);
         EngineLoop.Run(2);

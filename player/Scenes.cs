@@ -19,7 +19,7 @@ public static partial class Scenes
         EngineLoop.RegisterScene("OpenWorld02", () => Camera("Main Camera"));
         EngineLoop.RegisterScene("HillSelect", HillSelect);
         EngineLoop.RegisterScene("LevelSelect", NodeMap);
-        foreach (string stage in StageList.GetAllLevels()) EngineLoop.RegisterScene(stage, () => Camera("Main Camera"));
+        foreach (string stage in StageList.GetAllLevels()) EngineLoop.RegisterScene(stage, Stage);
     }
 
     static GameObject Make(string name, Transform parent = null)

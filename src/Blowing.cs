@@ -22,14 +22,17 @@ public class Blowing : MonoBehaviour
     List<AirStream> parts = new List<AirStream>();
 
     /// <summary>
-    /// Runs after the creatures' TriggerAwake, so the blowing one's tile is already in the map.
+    /// Runs after the creatures' TriggerAwake, so the blowing one's tile is already in the map, and
+    /// before map has made its walk boxes, which it refreshes itself once they exist.
     /// </summary>
     public void TriggerStart()
     {
         tileMap = FindObjectOfType<map>();
         lazy = GetComponent<LazyOne>();
         idPos = GetTilePos();
-        ResetStream();
+        stream = new List<Vector3>();
+        WriteStream();
+        ShowParts();
     }
 
     /// <summary>
@@ -45,10 +48,21 @@ public class Blowing : MonoBehaviour
 
     public void StateChanged()
     {
+        if (WriteStream())
+        {
+            tileMap.RefreshWalkBoxes();
+        }
+    }
+
+    /// <summary>
+    /// Writes the stream of the current tile into the map; false when it is as it was.
+    /// </summary>
+    bool WriteStream()
+    {
         // Nothing to write into before map has woken this blowing.
         if (tileMap == null)
         {
-            return;
+            return false;
         }
         Vector3 pos = GetTilePos();
         List<Vector3> newStream = new List<Vector3>();
@@ -58,7 +72,7 @@ public class Blowing : MonoBehaviour
         }
         if (SameAs(newStream))
         {
-            return;
+            return false;
         }
 
         List<Vector3> mine = stream.FindAll(p => tileMap.InAir(p) && tileMap.GetBlowingIdPos(p) == idPos);
@@ -78,7 +92,7 @@ public class Blowing : MonoBehaviour
         }
         stream = newStream;
         ShowParts();
-        tileMap.RefreshWalkBoxes();
+        return true;
     }
 
     bool SameAs(List<Vector3> _other)

@@ -750,18 +750,16 @@ public class GameStateHandlerV02 : MonoBehaviour
         #endregion
 
         #region calculate info for endscreen
-        // The value is the share of counted goodies collected, from 0 to 100. With 4 goodies, one
-        // percent is 0.04, so 3 collected gives 75, which earns 2 hearts. A level with no goodies
-        // keeps 100 and earns 3 hearts.
+        // The value is the share of counted goodies collected, from 0 to 100. With 4 goodies, 3
+        // collected gives 75, which earns 2 hearts. A level with no goodies keeps 100 and earns 3
+        // hearts.
         float percentageOfNotCollectedGoodies = 100;
         int heartsEarned = 0;
         if (GoodieAmount() != 0)
         {
-            // GoodieAmount returns a float, so this is a float division and is not truncated.
-            float onePercentsGoodie = GoodieAmount() / 100;
-            // The collected list leaves out bonus unlock items, but GoodieAmount counts every
-            // goodie.
-            percentageOfNotCollectedGoodies = GoddieCollected().Length / onePercentsGoodie;
+            // Multiplied before dividing, so all of 9 (or 15, 27...) gives exactly 100. The
+            // collected list leaves out bonus unlock items, but GoodieAmount counts every goodie.
+            percentageOfNotCollectedGoodies = GoddieCollected().Length * 100 / GoodieAmount();
         }
         if (percentageOfNotCollectedGoodies == 100)
         {

@@ -1,7 +1,8 @@
 using System;
 using System.IO;
 
-/// <summary>Runs the player on a list of commands, with a fresh data folder, and returns what it printed.</summary>
+/// <summary>Runs the player on a list of commands, with a fresh data folder, and returns what it printed;
+/// or starts it and runs commands a few at a time, so that a test can look at the game in between.</summary>
 static class PlayerRun
 {
     public static string NewDataFolder()
@@ -13,12 +14,30 @@ static class PlayerRun
 
     public static string Run(string commands, string dataFolder = null, string firstScene = null)
     {
+        return Captured(() => Program.Run(new StringReader(commands), dataFolder ?? NewDataFolder(), firstScene));
+    }
+
+    public static string Start(string firstScene, string dataFolder = null)
+    {
+        return Captured(() => Program.Start(dataFolder ?? NewDataFolder(), firstScene));
+    }
+
+    public static string Do(string commands)
+    {
+        return Captured(() =>
+        {
+            foreach (string line in commands.Split('\n', StringSplitOptions.RemoveEmptyEntries)) Program.Command(line);
+        });
+    }
+
+    static string Captured(Action action)
+    {
         TextWriter old = Console.Out;
         StringWriter log = new StringWriter();
         Console.SetOut(log);
         try
         {
-            Program.Run(new StringReader(commands), dataFolder ?? NewDataFolder(), firstScene);
+            action();
         }
         finally
         {

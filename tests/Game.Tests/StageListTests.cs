@@ -27,5 +27,7 @@ public class StageListTests
         Assert.False(StageList.IsBonusSector(StageList.SectorKeys.Book_02));
         Assert.Equal("Book_19", StageList.GetLastLevelOfSector(StageList.SectorKeys.Book_02));
         Assert.Null(StageList.GetStartCutscene("Hill_01"));
+        Assert.True(StageList.IsBonus("Pixel_03"));
+        Assert.False(StageList.IsBonus("Hill_03"));
     }
 }
