@@ -20,6 +20,8 @@ public static partial class Scenes
         EngineLoop.RegisterScene("HillSelect", HillSelect);
         EngineLoop.RegisterScene("LevelSelect", NodeMap);
         foreach (string stage in StageList.GetAllLevels()) EngineLoop.RegisterScene(stage, Stage);
+        EngineLoop.RegisterScene("Intro", Intro);
+        EngineLoop.RegisterScene("Outro", Outro);
     }
 
     static GameObject Make(string name, Transform parent = null)

@@ -8,8 +8,8 @@ using Xunit;
 // (9,2,5), FlyingOne (8,2,2) and nine goodies on the row z 7. Taps aim at faces the camera sees.
 public class LevelTests
 {
-    const string Started = "frames 2\nclick StartButton\nwait 5\n";
-    const string LoveCollectsEveryGoodieAndReachesTheBuzzer = "tap 2 1.5 7\nwait 5\ntap 10 1.5 7\nwait 6\ntap 10 1.5 8\nwait 12\n";
+    internal const string Started = "frames 2\nclick StartButton\nwait 5\n";
+    internal const string LoveCollectsEveryGoodieAndReachesTheBuzzer = "tap 2 1.5 7\nwait 5\ntap 10 1.5 7\nwait 6\ntap 10 1.5 8\nwait 12\n";
 
     static Vector3 At(string name) { return GameObject.Find(name).transform.position; }
     static map Level() { return Object.FindObjectOfType<map>(); }

@@ -26,7 +26,9 @@ public class StageListTests
         Assert.True(StageList.IsBonusSector(StageList.SectorKeys.Pixel));
         Assert.False(StageList.IsBonusSector(StageList.SectorKeys.Book_02));
         Assert.Equal("Book_19", StageList.GetLastLevelOfSector(StageList.SectorKeys.Book_02));
-        Assert.Null(StageList.GetStartCutscene("Hill_01"));
+        Assert.Equal("Intro", StageList.GetStartCutscene("Hill_01"));
+        Assert.Null(StageList.GetStartCutscene("Hill_02"));
+        Assert.Equal("Outro", StageList.GetEndCutscene("Space_20"));
         Assert.True(StageList.IsBonus("Pixel_03"));
         Assert.False(StageList.IsBonus("Hill_03"));
     }
