@@ -76,7 +76,7 @@ public static class Program
             case "frames": EngineLoop.Run(int.Parse(parts[0], CultureInfo.InvariantCulture)); break;
             case "click": Click(arg); break;
             case "tap": Tap(arg); break;
-            case "mouse": InputFeed.MoveMouse(Number(parts[0]), Number(parts[1])); EngineLoop.Step(); break;
+            case "mouse": MoveMouse(arg); EngineLoop.Step(); break;
             case "down": InputFeed.Hold(KeyCode.Mouse0); EngineLoop.Step(); break;
             case "up": InputFeed.Release(KeyCode.Mouse0); EngineLoop.Step(); break;
             case "key": InputFeed.Press(InputFeed.ParseKey(arg)); EngineLoop.Run(2); break;
@@ -151,22 +151,36 @@ public static class Program
     /// <summary>A tap on the object NAME, or on the world point X Y Z, as the main camera shows it.</summary>
     static void Tap(string arg)
     {
+        if (!MoveMouse(arg)) return;
+        InputFeed.Press(KeyCode.Mouse0);
+        EngineLoop.Run(2);
+    }
+
+    /// <summary>The mouse to the screen point X Y, or to where the main camera shows the world point X Y Z or the object NAME.</summary>
+    static bool MoveMouse(string arg)
+    {
         string[] xyz = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         float unused;
         Vector3 point;
-        if (xyz.Length == 3 && xyz.All(v => float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out unused)))
-            point = new Vector3(Number(xyz[0]), Number(xyz[1]), Number(xyz[2]));
+        if (xyz.All(v => float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out unused)) && (xyz.Length == 2 || xyz.Length == 3))
+        {
+            point = new Vector3(Number(xyz[0]), Number(xyz[1]), xyz.Length == 3 ? Number(xyz[2]) : 0f);
+            if (xyz.Length == 2)
+            {
+                InputFeed.MoveMouse(point.x, point.y);
+                return true;
+            }
+        }
         else
         {
             GameObject go = FindActive(arg);
-            if (go == null) return;
+            if (go == null) return false;
             point = go.transform.position;
         }
         Camera cam = Camera.main;
         Vector3 p = cam != null ? cam.WorldToScreenPoint(point) : point;
         InputFeed.MoveMouse(p.x, p.y);
-        InputFeed.Press(KeyCode.Mouse0);
-        EngineLoop.Run(2);
+        return true;
     }
 
     static void Dump()
@@ -193,6 +207,7 @@ public static class Program
     static void DumpObject(GameObject go, int depth, string name, StringBuilder sb)
     {
         sb.Append(new string(' ', depth * 2)).Append(name).Append(' ').Append(go.transform.position.ToString());
+        if (go.transform.rotation != Quaternion.identity) sb.Append(" rotation ").Append(go.transform.eulerAngles.ToString());
         foreach (IShowsText text in go.GetComponents<IShowsText>())
             if (!string.IsNullOrEmpty(text.ShownText)) sb.Append(" \"").Append(text.ShownText.Replace("\n", "\\n")).Append('"');
         foreach (Component c in go.GetComponents<Component>())

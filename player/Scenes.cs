@@ -16,12 +16,14 @@ public static partial class Scenes
         EngineLoop.RegisterScene("Settings", Settings);
         EngineLoop.RegisterScene("About", About);
         EngineLoop.RegisterScene("WorldMap_02", WorldMap);
-        EngineLoop.RegisterScene("OpenWorld02", () => Camera("Main Camera"));
+        EngineLoop.RegisterScene("OpenWorld02", OpenWorld);
         EngineLoop.RegisterScene("HillSelect", HillSelect);
         EngineLoop.RegisterScene("LevelSelect", NodeMap);
         foreach (string stage in StageList.GetAllLevels()) EngineLoop.RegisterScene(stage, Stage);
         EngineLoop.RegisterScene("Intro", Intro);
         EngineLoop.RegisterScene("Outro", Outro);
+        EngineLoop.RegisterScene("Editor02", Editor);
+        EngineLoop.RegisterScene("EditorPlay", EditorPlay);
     }
 
     static GameObject Make(string name, Transform parent = null)

@@ -162,22 +162,6 @@ public class GameStateHandlerV02 : MonoBehaviour
     void Start()
     {
         achievementUnlocker = FindObjectOfType<UnlockAchievement>();
-        objectsToPause = FindObjectsOfType<Pause>();
-        goodieInGame = FindObjectsOfType<Goodie>();
-
-        foreach (var item in goodieInGame)
-        {
-            item.Init();
-        }
-        gameCam = FindObjectOfType<CamControllerV03>();
-        spritesToAppear = FindObjectsOfType<AppearSprites>();
-
-        foreach (var item in spritesToAppear)
-        {
-            item.Show(false);
-        }
-
-
         // The stage type is set by whoever loaded this scene. It decides the start state and the
         // scene loaded on exit.
         typeOfStage = StaticGameVar.nextStageType;
@@ -207,8 +191,24 @@ public class GameStateHandlerV02 : MonoBehaviour
 			themeSong = "ambient_walk";
 		}
 
+        // The start screen of an editor or uploaded stage builds its level, so what the level holds
+        // is collected after it.
         UpdateStates();
 
+        objectsToPause = FindObjectsOfType<Pause>();
+        goodieInGame = FindObjectsOfType<Goodie>();
+
+        foreach (var item in goodieInGame)
+        {
+            item.Init();
+        }
+        gameCam = FindObjectOfType<CamControllerV03>();
+        spritesToAppear = FindObjectsOfType<AppearSprites>();
+
+        foreach (var item in spritesToAppear)
+        {
+            item.Show(false);
+        }
         SetupButtons();
         SetupGoddies();
 

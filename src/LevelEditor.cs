@@ -226,8 +226,8 @@ public class LevelEditor : MonoBehaviour
                 {
                     
                     Instantiate(destroyEffect, ent.transform.position, Quaternion.identity);
-                    // Removal drops the entity from the price list but leaves its field cell id as
-                    // it was.
+                    // Removal drops the entity from the price list and frees its field cell.
+                    SetId(ent.transform.position, map.FieldNode.entityIds.Free);
                     createdEntities.Remove(ent);
                     Destroy(ent.gameObject);
                     UpdatePrice();

@@ -400,7 +400,7 @@ public class LevelEditorMoveTool : MonoBehaviour {
 				// cleared.
 				Instantiate (trashPart, connectedObject.transform.position, Quaternion.identity);
 
-				Destroy (connectedObject);
+				Destroy (connectedObject.gameObject);
 
 
 				connectedObject = null;
