@@ -16,20 +16,21 @@ public static class Program
     public static int Main(string[] args)
     {
         string data = Path.Combine(Directory.GetCurrentDirectory(), "data");
-        string scene = null;
+        string scene = null, server = null;
         for (int i = 0; i + 1 < args.Length; i++)
         {
             if (args[i] == "--data") data = args[++i];
             else if (args[i] == "--scene") scene = args[++i];
+            else if (args[i] == "--server") server = args[++i];
         }
-        Run(Console.In, data, scene);
+        Run(Console.In, data, scene, server);
         return 0;
     }
 
     /// <summary>Starts the game, as clean as a new process, with its data in dataFolder and runs the commands of input until quit.</summary>
-    public static void Run(TextReader input, string dataFolder, string firstScene)
+    public static void Run(TextReader input, string dataFolder, string firstScene, string server = null)
     {
-        Start(dataFolder, firstScene);
+        Start(dataFolder, firstScene, server);
         string line;
         while (!EngineLoop.QuitRequested && (line = input.ReadLine()) != null)
         {
@@ -40,10 +41,12 @@ public static class Program
         }
     }
 
-    /// <summary>Loads the first scene (build index 0 unless named) of a new start.</summary>
-    public static void Start(string dataFolder, string firstScene)
+    /// <summary>Loads the first scene (build index 0 unless named) of a new start; server is the game
+    /// server's host and port on this machine (localhost unless given).</summary>
+    public static void Start(string dataFolder, string firstScene, string server = null)
     {
         EngineLoop.ResetDomain(typeof(AppEntry).Assembly, typeof(Program).Assembly);
+        if (server != null) StaticGameVar.localHost = server;
         EngineLoop.SetDataPath(Path.GetFullPath(dataFolder));
         Scenes.Register();
         if (firstScene != null) EngineLoop.LoadFirstScene(firstScene);

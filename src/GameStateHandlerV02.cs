@@ -923,6 +923,7 @@ public class GameStateHandlerV02 : MonoBehaviour
     IEnumerator FinishSequenceUploaded(string _finishText)
     {
 		gameCam.TriggerOverview ();
+        mapComponent.PauseMe(true);
         l_stepCounterUpload.SetText(mapComponent.GetSteps() + "", true);
         l_mudCounterUpload.SetText(GoddieCollected().Length + " / " + GoodieAmount(), true);
         l_okButton.SetText("OK", true);

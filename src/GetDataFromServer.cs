@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class GetDataFromServer : MonoBehaviour {
 
-    private string webPath = "localhost/login";
+    private string webPath = StaticGameVar.localHost + "/login";
     private string web = "gamehost.example/LoveAndHate";
     private string local = "localhost";
     private string loginUrl = "/login.php?";
@@ -53,7 +53,17 @@ public class GetDataFromServer : MonoBehaviour {
 
     void Awake() {
 
-        
+        // Every call puts "http://" before its page; the pages sit on the local or the public host.
+        string host = StaticGameVar.isLocal ? webPath : web;
+        loginUrl = host + loginUrl;
+        createUserUrl = host + createUserUrl;
+        verifyUserUrl = host + verifyUserUrl;
+        lostPasswordUrl = host + lostPasswordUrl;
+        getUserStatsURl = host + getUserStatsURl;
+        userExistsURl = host + userExistsURl;
+        getLevelURL = host + getLevelURL;
+        addLevelURL = host + addLevelURL;
+        addNewPointsURL = host + addNewPointsURL;
     }
 
     private bool coroutineRunning;

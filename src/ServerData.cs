@@ -8,7 +8,7 @@ using System.Collections;
 /// </summary>
 public class ServerData : MonoBehaviour
 {
-    private string webPath = "localhost";
+    private string webPath = StaticGameVar.localHost + "/login";
     private string web = "gameserver.example";
     private string scheme = "http://";
 
@@ -22,7 +22,7 @@ public class ServerData : MonoBehaviour
 
     void Awake()
     {
-        // Same host switch as UserManagement: the local server unless the game runs online.
+        // Same host switch as GetDataFromServer: the local server unless the game runs online.
         if (!StaticGameVar.isLocal)
         {
             webPath = web;

@@ -22,6 +22,8 @@ public static class StaticGameVar
 
     // The game server runs on this machine (http://localhost); false uses the public host.
     public static bool isLocal = true;
+    // The host (and port) of the game server on this machine; the player's --server option sets it.
+    public static string localHost = "localhost";
 
     private static WorldInfo currentWorldInfo;
     private static LevelEditorContainer lastContainer;

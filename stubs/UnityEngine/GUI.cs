@@ -2,7 +2,8 @@
 // Nothing is drawn. EngineLoop runs one OnGUI pass a frame after LateUpdate; during it Event.current is
 // the first key pressed this frame (KeyDown), else a mouse press or release, else Repaint. Buttons and
 // text fields are fed by the player through GuiFeed: a pressed label makes GUI.Button return true in
-// the next pass, typed text is appended to the focused text field.
+// the next pass, typed text is appended to the focused text field and Backspace takes its last
+// character away.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.StandIn;
@@ -148,6 +149,8 @@ namespace UnityEngine.StandIn
         {
             int index = fieldsDrawn++;
             text = text ?? "";
+            if (index == focus && text.Length > 0 && Event.current != null && Event.current.type == EventType.KeyDown && Event.current.keyCode == KeyCode.Backspace)
+                text = text.Substring(0, text.Length - 1);
             if (index == focus && toType.Length > 0)
             {
                 text += toType;

@@ -12,14 +12,14 @@ static class PlayerRun
         return dir;
     }
 
-    public static string Run(string commands, string dataFolder = null, string firstScene = null)
+    public static string Run(string commands, string dataFolder = null, string firstScene = null, string server = null)
     {
-        return Captured(() => Program.Run(new StringReader(commands), dataFolder ?? NewDataFolder(), firstScene));
+        return Captured(() => Program.Run(new StringReader(commands), dataFolder ?? NewDataFolder(), firstScene, server));
     }
 
-    public static string Start(string firstScene, string dataFolder = null)
+    public static string Start(string firstScene, string dataFolder = null, string server = null)
     {
-        return Captured(() => Program.Start(dataFolder ?? NewDataFolder(), firstScene));
+        return Captured(() => Program.Start(dataFolder ?? NewDataFolder(), firstScene, server));
     }
 
     public static string Do(string commands)
