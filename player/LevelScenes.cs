@@ -11,9 +11,11 @@ using UnityEngine.StandIn;
 
 public static partial class Scenes
 {
-    /// <summary>A story stage: the level objects and the placeholder layout, its pieces named by kind and tile.</summary>
-    static void Stage()
+    /// <summary>A story stage: the level objects and the placeholder layout, its pieces named by kind and
+    /// tile; in the trade-fair build Hill_01 also holds the MesseController.</summary>
+    static void Stage(bool tradeFair)
     {
+        if (tradeFair) Make<MesseController>("MesseController");
         GameStateHandlerV02 handler = LevelObjects();
         using (Stream layout = typeof(Scenes).Assembly.GetManifestResourceStream("StageLayout.xml"))
         using (StreamReader reader = new StreamReader(layout))

@@ -17,20 +17,23 @@ public static class Program
     {
         string data = Path.Combine(Directory.GetCurrentDirectory(), "data");
         string scene = null, server = null;
-        for (int i = 0; i + 1 < args.Length; i++)
+        bool tradeFair = false;
+        for (int i = 0; i < args.Length; i++)
         {
-            if (args[i] == "--data") data = args[++i];
+            if (args[i] == "--trade-fair") tradeFair = true;
+            else if (i + 1 == args.Length) break;
+            else if (args[i] == "--data") data = args[++i];
             else if (args[i] == "--scene") scene = args[++i];
             else if (args[i] == "--server") server = args[++i];
         }
-        Run(Console.In, data, scene, server);
+        Run(Console.In, data, scene, server, tradeFair);
         return 0;
     }
 
     /// <summary>Starts the game, as clean as a new process, with its data in dataFolder and runs the commands of input until quit.</summary>
-    public static void Run(TextReader input, string dataFolder, string firstScene, string server = null)
+    public static void Run(TextReader input, string dataFolder, string firstScene, string server = null, bool tradeFair = false)
     {
-        Start(dataFolder, firstScene, server);
+        Start(dataFolder, firstScene, server, tradeFair);
         string line;
         while (!EngineLoop.QuitRequested && (line = input.ReadLine()) != null)
         {
@@ -42,13 +45,14 @@ public static class Program
     }
 
     /// <summary>Loads the first scene (build index 0 unless named) of a new start; server is the game
-    /// server's host and port on this machine (localhost unless given).</summary>
-    public static void Start(string dataFolder, string firstScene, string server = null)
+    /// server's host and port on this machine (localhost unless given); tradeFair starts the trade-fair
+    /// build.</summary>
+    public static void Start(string dataFolder, string firstScene, string server = null, bool tradeFair = false)
     {
         EngineLoop.ResetDomain(typeof(AppEntry).Assembly, typeof(Program).Assembly);
         if (server != null) StaticGameVar.localHost = server;
         EngineLoop.SetDataPath(Path.GetFullPath(dataFolder));
-        Scenes.Register();
+        Scenes.Register(tradeFair);
         if (firstScene != null) EngineLoop.LoadFirstScene(firstScene);
         else EngineLoop.LoadFirstScene(0);
     }

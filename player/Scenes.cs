@@ -9,9 +9,12 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    public static void Register()
+    /// <summary>The build's scenes in order. The trade-fair build shows MesseIdle after the boot
+    /// instead of the menu, and its Hill_01 goes back there when nobody plays.</summary>
+    public static void Register(bool tradeFair = false)
     {
         EngineLoop.RegisterScene("Boot", Boot);
+        if (tradeFair) EngineLoop.RegisterScene("MesseIdle", MesseIdle);
         EngineLoop.RegisterScene("StartScreen", StartScreen);
         EngineLoop.RegisterScene("Settings", Settings);
         EngineLoop.RegisterScene("About", About);
@@ -19,7 +22,8 @@ public static partial class Scenes
         EngineLoop.RegisterScene("OpenWorld02", OpenWorld);
         EngineLoop.RegisterScene("HillSelect", HillSelect);
         EngineLoop.RegisterScene("LevelSelect", NodeMap);
-        foreach (string stage in StageList.GetAllLevels()) EngineLoop.RegisterScene(stage, Stage);
+        foreach (string stage in StageList.GetAllLevels())
+            EngineLoop.RegisterScene(stage, () => Stage(tradeFair && stage == "Hill_01"));
         EngineLoop.RegisterScene("Intro", Intro);
         EngineLoop.RegisterScene("Outro", Outro);
         EngineLoop.RegisterScene("Editor02", Editor);
@@ -90,5 +94,19 @@ public static partial class Scenes
         entry.door = door;
         entry.titleAnimation = titleAnimation;
         entry.titleFade = titleFade;
+
+        DevTools devTools = Prefab<DevTools>("DevTools");
+        EngineLoop.CreatingAssets = true;
+        devTools.gameObject.AddComponent<TakeScreenshot>();
+        EngineLoop.CreatingAssets = false;
+        Make<DevToolsDummy>("DevToolsDummy").devToolsPrefab = devTools;
+    }
+
+    /// <summary>The trade-fair build's idle screen: a press of Fire1 starts Hill_01.</summary>
+    static void MesseIdle()
+    {
+        Camera("Main Camera");
+        Make<MesseScreen>("MesseScreen");
+        Label<TMPro.TextMeshPro>("PressToPlay", Make("Canvas").transform, Fonts());
     }
 }

@@ -4,5 +4,6 @@ public class DevToolsDummy : MonoBehaviour {
 	public DevTools devToolsPrefab;
 
 	void Start() {
+		Instantiate(devToolsPrefab);
 	}
 }

@@ -273,7 +273,10 @@ namespace UnityEngine.StandIn
 
         static void Triggers()
         {
-            var all = Physics.Colliders().Select(c => new { c, box = c.bounds, body = c.attachedRigidbody }).ToList();
+            List<Collider> colliders = Physics.Colliders();
+            // Only a collider with a rigidbody can start a trigger contact.
+            if (touching.Count == 0 && !colliders.Any(c => c.attachedRigidbody != null)) return;
+            var all = colliders.Select(c => new { c, box = c.bounds, body = c.attachedRigidbody }).ToList();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             foreach (var a in all)
             {

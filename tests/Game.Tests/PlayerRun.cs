@@ -12,9 +12,9 @@ static class PlayerRun
         return dir;
     }
 
-    public static string Run(string commands, string dataFolder = null, string firstScene = null, string server = null)
+    public static string Run(string commands, string dataFolder = null, string firstScene = null, string server = null, bool tradeFair = false)
     {
-        return Captured(() => Program.Run(new StringReader(commands), dataFolder ?? NewDataFolder(), firstScene, server));
+        return Captured(() => Program.Run(new StringReader(commands), dataFolder ?? NewDataFolder(), firstScene, server, tradeFair));
     }
 
     public static string Start(string firstScene, string dataFolder = null, string server = null)
