@@ -229,10 +229,17 @@ public static partial class Scenes
             goodie.explode = Make<ParticleSystem>("Explode", goodie.transform);
             goodie._animatedText = goodie.gameObject.AddComponent<Animation>();
 
+            // The red button finishes a level like the Buzzer; the tubes are the factory's parts, open on their sides.
+            GameEntity redButton = Entity("RedButtonOne", map.FieldNode.entityIds.RedButtonOne, 2);
+            GameEntity tubeVertical = Tube("TubeVertical", map.FieldNode.entityIds.TubeVertical, Vector3.up, Vector3.down);
+            GameEntity tubeHorizontal = Tube("TubeHorizontal", map.FieldNode.entityIds.TubeHorizontal, Vector3.left, Vector3.right);
+            GameEntity tubeCross = Tube("TubeCross", map.FieldNode.entityIds.TubeCross, Vector3.left, Vector3.right, Vector3.forward, Vector3.back);
+
             return new[]
             {
                 block, buzzer, love, hate, lazy, blowingOne.GetComponent<GameEntity>(), cold.GetComponent<GameEntity>(),
                 flying.GetComponent<GameEntity>(), lying.GetComponent<GameEntity>(), dead.GetComponent<GameEntity>(), goodieEntity,
+                redButton, tubeVertical, tubeHorizontal, tubeCross,
             };
         }
         finally
@@ -250,6 +257,13 @@ public static partial class Scenes
         entity.editorSpriteName = name;
         entity.gameObject.AddComponent<BoxCollider>();
         return entity;
+    }
+
+    static GameEntity Tube(string name, map.FieldNode.entityIds id, params Vector3[] openSides)
+    {
+        GameEntity tube = Entity(name, id, 1);
+        tube.gameObject.AddComponent<factoryPart>().openSides = openSides;
+        return tube;
     }
 
     /// <summary>The sprite child that AnimationController plays, with its dust.</summary>
