@@ -2,7 +2,6 @@
 // stages' entity prefabs (LevelScenes.cs); its palette, tools and buttons are tk2d items that the
 // GUI camera sees, far below the grid, and its move tool carries the handles and the trash.
 using UnityEngine;
-using UnityEngine.StandIn;
 
 public static partial class Scenes
 {
@@ -27,14 +26,16 @@ public static partial class Scenes
         editor.elementsToBuild = EntityPrefabs(Bubble());
         Make<XmlSaver>("XmlSaver").possibleEntities = editor.elementsToBuild;
 
-        EngineLoop.CreatingAssets = true;
-        tk2dUIItem itemPrefab = Item("ItemButton", Vector3.zero);
-        itemPrefab.gameObject.AddComponent<tk2dUIToggleButton>();
-        editor.itemButton = itemPrefab.gameObject.AddComponent<EditorButton>();
-        editor.itemButton.icon = Make<tk2dSprite>("Icon", itemPrefab.transform);
-        editor.itemButton.label = Make<TextMesh>("Label", itemPrefab.transform);
-        editor.destroyEffect = Make("DestroyEffect");
-        EngineLoop.CreatingAssets = false;
+        editor.itemButton = Asset(() =>
+        {
+            tk2dUIItem item = Item("ItemButton", Vector3.zero);
+            item.gameObject.AddComponent<tk2dUIToggleButton>();
+            EditorButton button = item.gameObject.AddComponent<EditorButton>();
+            button.icon = Make<tk2dSprite>("Icon", item.transform);
+            button.label = Make<TextMesh>("Label", item.transform);
+            return button;
+        });
+        editor.destroyEffect = Asset(() => Make("DestroyEffect"));
 
         editor.itemParent = Make("Items").transform;
         editor.itemParent.position = new Vector3(-8f, -96f, 0f);

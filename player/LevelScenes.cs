@@ -7,7 +7,6 @@ using System.IO;
 using TMPro;
 using UnityEngine;
 using UnityEngine.PostProcessing;
-using UnityEngine.StandIn;
 
 public static partial class Scenes
 {
@@ -67,11 +66,9 @@ public static partial class Scenes
         BoxCollider walkTop = Prefab<BoxCollider>("WalkBox");
         walkTop.center = new Vector3(0f, -0.45f, 0f);
         walkTop.size = new Vector3(1f, 0.1f, 1f);
-        EngineLoop.CreatingAssets = true;
         level.walkBox = walkTop.gameObject.AddComponent<WalkBox>();
         level.walkBox.gameObject.AddComponent<MeshRenderer>();
-        level.clickedFieldFeedbackPrefab = Make<MeshRenderer>("ClickedField").gameObject;
-        EngineLoop.CreatingAssets = false;
+        level.clickedFieldFeedbackPrefab = Prefab<MeshRenderer>("ClickedField").gameObject;
         level.feedback = Make<ParticleSystem>("Feedback", level.transform);
         level.touch = Make<tk2dSpriteAnimator>("Touch", level.transform);
 
@@ -95,9 +92,7 @@ public static partial class Scenes
         handler.localSaver = Make<XmlSaver>("XmlSaver");
         handler.localSaver.possibleEntities = handler.reconstructor.possibleEntities;
         handler.serverData = Make<GetDataFromServer>("ServerData");
-        EngineLoop.CreatingAssets = true;
-        handler.doorBlendePrefab = Door(null);
-        EngineLoop.CreatingAssets = false;
+        handler.doorBlendePrefab = Asset(() => Door(null));
         handler.finishParticle = Make<ParticleSystem>("FinishParticle");
         handler.fullHeart = Art("fullHeart");
         Menus(handler);
@@ -178,8 +173,7 @@ public static partial class Scenes
     /// <summary>The talk bubble: a tiny trigger that flies, with its heart or bolt animation.</summary>
     static SpeakBubble Bubble()
     {
-        EngineLoop.CreatingAssets = true;
-        try
+        return Asset(() =>
         {
             SpeakBubble bubble = Make<SpeakBubble>("SpeakBubble");
             bubble.gameObject.AddComponent<Rigidbody>().useGravity = false;
@@ -189,18 +183,13 @@ public static partial class Scenes
             bubble.animatedSprite = Make<Animator>("Sprite", bubble.transform);
             bubble.hitParticle = Make<ParticleSystem>("HitParticle", bubble.transform);
             return bubble;
-        }
-        finally
-        {
-            EngineLoop.CreatingAssets = false;
-        }
+        });
     }
 
     /// <summary>One prefab for each kind of piece, with what map, MainChar and the creatures read.</summary>
     static GameEntity[] EntityPrefabs(SpeakBubble bubble)
     {
-        EngineLoop.CreatingAssets = true;
-        try
+        return Asset(() =>
         {
             GameEntity block = Entity("Block", map.FieldNode.entityIds.Block, 1);
             GameEntity buzzer = Entity("Buzzer", map.FieldNode.entityIds.Buzzer, 0);
@@ -241,11 +230,7 @@ public static partial class Scenes
                 flying.GetComponent<GameEntity>(), lying.GetComponent<GameEntity>(), dead.GetComponent<GameEntity>(), goodieEntity,
                 redButton, tubeVertical, tubeHorizontal, tubeCross,
             };
-        }
-        finally
-        {
-            EngineLoop.CreatingAssets = false;
-        }
+        });
     }
 
     /// <summary>A piece of the grid: its entity and the collider a tap hits.</summary>

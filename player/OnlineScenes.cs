@@ -3,7 +3,6 @@
 // and into the level editor. The forms' text fields are OnGUI fields (`gui field N`, `type TEXT`).
 using TMPro;
 using UnityEngine;
-using UnityEngine.StandIn;
 
 public static partial class Scenes
 {
@@ -16,12 +15,14 @@ public static partial class Scenes
         world.server = server;
         world.selectorParent = Make("Levels").transform;
         world.selectorParent.position = new Vector3(-6f, 3f, 0f);
-        EngineLoop.CreatingAssets = true;
-        tk2dUIItem selector = Item("Level", Vector3.zero);
-        world.selectorPrefab = selector.gameObject.AddComponent<WorldMapSelector>();
-        world.selectorPrefab._textMesh = MeshText("Name", selector.transform, -0.8f);
-        world.selectorPrefab.icon = selector.gameObject.AddComponent<tk2dSprite>();
-        EngineLoop.CreatingAssets = false;
+        world.selectorPrefab = Asset(() =>
+        {
+            tk2dUIItem item = Item("Level", Vector3.zero);
+            WorldMapSelector selector = item.gameObject.AddComponent<WorldMapSelector>();
+            selector._textMesh = MeshText("Name", item.transform, -0.8f);
+            selector.icon = item.gameObject.AddComponent<tk2dSprite>();
+            return selector;
+        });
         world.infoScreen = Make<WorldMapInfoScreen>("InfoScreen");
         world.infoScreen.transform.position = new Vector3(0f, 0f, -1f);
         world.infoScreen.infoText = MeshText("Info", world.infoScreen.transform, 2f);

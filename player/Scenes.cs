@@ -50,18 +50,25 @@ public static partial class Scenes
         return cam;
     }
 
-    /// <summary>An asset (a prefab) with one component: never awake, never found, copied by Instantiate.</summary>
-    static T Prefab<T>(string name) where T : Component
+    /// <summary>Builds an asset (a prefab): the objects that build makes are never awake, never found,
+    /// and Instantiate copies them. Components added to an asset later stay asleep too.</summary>
+    static T Asset<T>(Func<T> build)
     {
         EngineLoop.CreatingAssets = true;
         try
         {
-            return Make<T>(name);
+            return build();
         }
         finally
         {
             EngineLoop.CreatingAssets = false;
         }
+    }
+
+    /// <summary>An asset with one component.</summary>
+    static T Prefab<T>(string name) where T : Component
+    {
+        return Asset(() => Make<T>(name));
     }
 
     /// <summary>The door that closes over every scene change, as each scene holds it.</summary>
@@ -96,9 +103,7 @@ public static partial class Scenes
         entry.titleFade = titleFade;
 
         DevTools devTools = Prefab<DevTools>("DevTools");
-        EngineLoop.CreatingAssets = true;
         devTools.gameObject.AddComponent<TakeScreenshot>();
-        EngineLoop.CreatingAssets = false;
         Make<DevToolsDummy>("DevToolsDummy").devToolsPrefab = devTools;
     }
 

@@ -3,7 +3,6 @@
 // scenes wire them: scripts subscribe to their own items, the others name a method on a message target.
 using TMPro;
 using UnityEngine;
-using UnityEngine.StandIn;
 
 public static partial class Scenes
 {
@@ -115,22 +114,24 @@ public static partial class Scenes
         select.spaceBG = Make("SpaceBG");
         select.bonusBG = Make("BonusBG");
 
-        EngineLoop.CreatingAssets = true;
-        tk2dUIItem prefab = Item("LevelButton", Vector3.zero);
-        LevelSelectButton button = prefab.gameObject.AddComponent<LevelSelectButton>();
-        Send(prefab, prefab.gameObject, "LoadStage");
-        button._text = Make<TextMesh>("Number", prefab.transform);
-        button.baseBlock = Make<SpriteRenderer>("Block", prefab.transform);
-        button.lockImage = Make("Lock", prefab.transform);
-        button.heartGRP = Make("Hearts", prefab.transform);
-        button.hearts = new SpriteRenderer[3];
-        button.emptyHeart = Art("emptyHeart");
-        for (int i = 0; i < 3; i++)
+        LevelSelectButton button = Asset(() =>
         {
-            button.hearts[i] = Make<SpriteRenderer>("Heart" + i, button.heartGRP.transform);
-            button.hearts[i].sprite = button.emptyHeart;
-        }
-        EngineLoop.CreatingAssets = false;
+            tk2dUIItem item = Item("LevelButton", Vector3.zero);
+            LevelSelectButton levelButton = item.gameObject.AddComponent<LevelSelectButton>();
+            Send(item, item.gameObject, "LoadStage");
+            levelButton._text = Make<TextMesh>("Number", item.transform);
+            levelButton.baseBlock = Make<SpriteRenderer>("Block", item.transform);
+            levelButton.lockImage = Make("Lock", item.transform);
+            levelButton.heartGRP = Make("Hearts", item.transform);
+            levelButton.hearts = new SpriteRenderer[3];
+            levelButton.emptyHeart = Art("emptyHeart");
+            for (int i = 0; i < 3; i++)
+            {
+                levelButton.hearts[i] = Make<SpriteRenderer>("Heart" + i, levelButton.heartGRP.transform);
+                levelButton.hearts[i].sprite = levelButton.emptyHeart;
+            }
+            return levelButton;
+        });
         button.fullHeart = Art("fullHeart");
         button.hillBlock = Art("hillBlock");
         button.bookBlock = Art("bookBlock");
