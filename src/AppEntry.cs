@@ -81,8 +81,7 @@ public class AppEntry : MonoBehaviour
         while (!ao.isDone)
         {
             float progress = Mathf.Clamp01(ao.progress / .9f);
-            // Passes raw progress, so the loading bar tops out near 0.9 rather than 1.
-            door.SetLoading(ao.progress);
+            door.SetLoading(progress);
             // Exact float comparison relies on Unity reporting exactly 0.9 when loading pauses.
             if (ao.progress == 0.9f)
             {

@@ -67,7 +67,7 @@ public class CutsceneTimelineManager : MonoBehaviour {
 			Debug.Log("Loading progress: " + (progress * 100) + "%");
 
 			// update door blende bar
-			_door.SetLoading(ao.progress);
+			_door.SetLoading(progress);
 
 			if (ao.progress == 0.9f) {
 				ao.allowSceneActivation = true;

@@ -53,7 +53,7 @@ public class CutsceneVideo : MonoBehaviour
         {
             // [0, 0.9] > [0, 1]
             float progress = Mathf.Clamp01(ao.progress / 0.9f);
-            door.SetLoading(ao.progress);
+            door.SetLoading(progress);
             if (ao.progress == 0.9f)
             {
                 ao.allowSceneActivation = true;

@@ -329,7 +329,7 @@ public class SettingsController : MonoBehaviour {
         ao.allowSceneActivation = false;
         while (!ao.isDone) {
             float progress = Mathf.Clamp01 (ao.progress/0.9f);
-            door.SetLoading (ao.progress);
+            door.SetLoading (progress);
             if (ao.progress == 0.9f) {
                 ao.allowSceneActivation = true;
             }

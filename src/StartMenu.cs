@@ -83,7 +83,7 @@ public class StartMenu : MonoBehaviour
         while (ao.isDone == false)
         {
             float progress = Mathf.Clamp01(ao.progress / 0.9f);
-            door.SetLoading(ao.progress);
+            door.SetLoading(progress);
             if (ao.progress == 0.9f)
                 ao.allowSceneActivation = true;
             yield return null;
