@@ -56,9 +56,8 @@ public class AppEntry : MonoBehaviour
         
         for (int i = 0; i < 10; i++)
         {
-            // Steps by the current frame time, not the 0.1s wait, so ten steps reach zero only
-            // when frames are about 10ms long.
-            fadeValue -= Time.deltaTime * 10f;
+            // Ten steps of 0.1 over the 0.1s waits fade the title out in one second.
+            fadeValue -= 0.1f;
             titleFade.alpha = fadeValue;
             yield return new WaitForSeconds(0.1f);
         }
