@@ -59,8 +59,8 @@ public static class Debugging
 	{
 		string log = "";
 		foreach (var item in param) {
-			// Each item is followed by a space, so Log(1, "a") gives "1 a ".
-			log += item.ToString() + " ";
+			// Each item is followed by a space, so Log(1, "a") gives "1 a ", and a null item shows as null.
+			log += (item ?? "null") + " ";
 		}
 		UnityEngine.Debug.Log(log);
 	}
