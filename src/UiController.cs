@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// Gamepad navigation between linked UiControllerNavigation buttons. activeButton must be set
@@ -21,7 +22,9 @@ public class UiController : MonoBehaviour {
     moveDir currentDir = moveDir.none;
 
     // Use this for initialization
-    void Start () {
+    // Selects a frame later, once each button's own Start has looked up its HoverScale.
+    IEnumerator Start () {
+        yield return null;
         activeButton.SelectButton();
 
     }
