@@ -24,8 +24,10 @@ public class POST_HTTPS : MonoBehaviour
         HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
         httpWebRequest.ContentType = "application/x-www-form-urlencoded";
         httpWebRequest.PreAuthenticate = true;
+        // The user name and password come from the settings POST_HTTPS_USER and POST_HTTPS_PASSWORD
+        // (environment variables), not from the build.
         httpWebRequest.Credentials =
-            new NetworkCredential("Robot", "password");
+            new NetworkCredential(System.Environment.GetEnvironmentVariable("POST_HTTPS_USER"), System.Environment.GetEnvironmentVariable("POST_HTTPS_PASSWORD"));
         httpWebRequest.Method = "POST";
 
         NameValueCollection parameters = new NameValueCollection();
@@ -51,6 +53,8 @@ public class POST_HTTPS : MonoBehaviour
         // Automatically dispose the request stream.
         using (StreamWriter streamWriter = new StreamWriter(httpWebRequest.GetRequestStream()))
             streamWriter.Write(postParams.ToString());
+        // The response is fetched and closed, so the connection is free for the next request.
+        httpWebRequest.GetResponse().Close();
 
         Debug.Log("HTTPS " + Time.time);
     }
