@@ -319,7 +319,8 @@ public class UserGui : MonoBehaviour
         }
 
         output = "registering...";
-        int _id = username.GetHashCode();
+        // The first four bytes of the name's SHA-256: the same id in every run.
+        int _id = System.BitConverter.ToInt32(System.Security.Cryptography.SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(username)), 0);
         management.startAddUser(_id.ToString(),username, pw, mail, avatarId);
         
     }

@@ -846,7 +846,9 @@ public class UserStatsManagement : MonoBehaviour {
 	
 	string usernameID(string _input)
 	{
-		int id = _input.GetHashCode();
+		// The first four bytes of the name's SHA-256: the same id in every run (string.GetHashCode
+		// differs from run to run).
+		int id = System.BitConverter.ToInt32(SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(_input)), 0);
 		return id.ToString();
 	}
 }
