@@ -84,10 +84,17 @@ public class UserManagement : MonoBehaviour {
     IEnumerator addUserAndLogin(string _id, string _username, string _password, string _mail, int _avatarId)
     {
         coroutineRunning = true;
-        StartCoroutine(AddUser(_id, _username, _password, _mail, _avatarId));
+        // Waits for AddUser itself: a stats request ending meanwhile also clears coroutineRunning.
+        yield return StartCoroutine(AddUser(_id, _username, _password, _mail, _avatarId));
         while (coroutineRunning)
         {
             yield return null;
+        }
+        // Only a created account is logged in; else the registration's answer is shown.
+        if (output.Replace("\r","").Replace("\n","") != "user created")
+        {
+            TriggerOutput();
+            yield break;
         }
         coroutineRunning = true;
         StartCoroutine(TryToLogin(_username, _password));
