@@ -150,6 +150,15 @@ public class UserStatsManagement : MonoBehaviour {
 		loginButton.OnUp -= LoginButtonPressed;
 		statsTabSelect.OnUp -= StatsTabPressed;
 		profileTabSelect.OnUp -= ProfileTabPressed;
+		createProfileButton.OnUp -= CreateProfileButtonPressed;
+		logOutButton.OnUp -= LogoutButtonPressed;
+		loginChancelButton.OnUp -= LoginChancelPressed;
+		loginAcceptButton.OnUp -= LoginAcceptButtonPressed;
+		profileChancelButton.OnUp -= ProfileChancelButtonPressed;
+		profileAcceptButton.OnUp -= ProfileAcceptButtonPressed;
+		avatarLeft.OnUp -= AvatarLeftPressed;
+		avatarRight.OnUp -= AvatarRightPressed;
+		overlayOkButton.OnUp -= OkOverlayPressed;
 
 	}
 
@@ -634,6 +643,7 @@ public class UserStatsManagement : MonoBehaviour {
 					SetStateAndUpdate(SubTabStates.createInputVerification);
 				}else{
 					Debug.Log("something went wrong");
+					SetStateAndUpdate(SubTabStates.checkCreateVerificationFailed);
 				}
 		}}, id, _username, _password, _mail, _avatarId));
 	}
