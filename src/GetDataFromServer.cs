@@ -47,6 +47,8 @@ public class GetDataFromServer : MonoBehaviour {
         {
             money = 0;
             memberSince = "";
+            // Callers take an empty name as a failed request (GetUserInfosAdvanced without an answer).
+            userName = "";
         }
 
     }
@@ -203,7 +205,7 @@ public class GetDataFromServer : MonoBehaviour {
         {
             string text = hs_post.text;
             output = text;
-            output.Replace ("\r", "").Replace("\n", "");
+            output = output.Replace ("\r", "").Replace("\n", "");
             string [] allValues = output.Split(";"[0]);
             if (allValues[0] != null)
                 feedbackString = allValues[0];
