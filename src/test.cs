@@ -9,8 +9,8 @@ public class Test : MonoBehaviour
     {
 
         string url = "https://spreadsheets.google.com/pub?hl=en&hl=en&key=" + spreadsheetKey + "&output=csv";
-        // This assignment replaces the first, so only this url is fetched.
-        url = "https://docs.google.com/spreadsheets/d/e/YOUR_PUBLISHED_SHEET_ID/pub?output=csv";
+        // This assignment replaces the first, so only this url, with the configured key, is fetched.
+        url = "https://docs.google.com/spreadsheets/d/e/" + spreadsheetKey + "/pub?output=csv";
 
     
         Debug.Log("START");
