@@ -632,8 +632,8 @@ public class GameStateHandlerV02 : MonoBehaviour
         string stageId = StaticGameVar.GetCurrentWorldInfo().uniqueID;
         string playerId = GameStats.GetPlayerId();
         int steps = mapComponent.GetSteps();
-        // The continuation is called with the server's text, or with null on failure. On null the
-        // end screen is never shown.
+        // The continuation is called with the server's text, or with the error text on failure;
+        // either is shown on the end screen.
         StartCoroutine(serverData.AddPoints(delegate (string callBack)
         {
             if (callBack != null)
