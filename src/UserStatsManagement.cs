@@ -150,6 +150,15 @@ public class UserStatsManagement : MonoBehaviour {
 		loginButton.OnUp -= LoginButtonPressed;
 		statsTabSelect.OnUp -= StatsTabPressed;
 		profileTabSelect.OnUp -= ProfileTabPressed;
+		createProfileButton.OnUp -= CreateProfileButtonPressed;
+		logOutButton.OnUp -= LogoutButtonPressed;
+		loginChancelButton.OnUp -= LoginChancelPressed;
+		loginAcceptButton.OnUp -= LoginAcceptButtonPressed;
+		profileChancelButton.OnUp -= ProfileChancelButtonPressed;
+		profileAcceptButton.OnUp -= ProfileAcceptButtonPressed;
+		avatarLeft.OnUp -= AvatarLeftPressed;
+		avatarRight.OnUp -= AvatarRightPressed;
+		overlayOkButton.OnUp -= OkOverlayPressed;
 
 	}
 
@@ -634,6 +643,7 @@ public class UserStatsManagement : MonoBehaviour {
 					SetStateAndUpdate(SubTabStates.createInputVerification);
 				}else{
 					Debug.Log("something went wrong");
+					SetStateAndUpdate(SubTabStates.checkCreateVerificationFailed);
 				}
 		}}, id, _username, _password, _mail, _avatarId));
 	}
@@ -846,7 +856,9 @@ public class UserStatsManagement : MonoBehaviour {
 	
 	string usernameID(string _input)
 	{
-		int id = _input.GetHashCode();
+		// The first four bytes of the name's SHA-256: the same id in every run (string.GetHashCode
+		// differs from run to run).
+		int id = System.BitConverter.ToInt32(SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(_input)), 0);
 		return id.ToString();
 	}
 }
