@@ -237,8 +237,8 @@ public class LevelEditor : MonoBehaviour
     }
     
     /// <summary>
-    /// Destroys every GameEntity in the scene, not only created ones, and resets the price to zero;
-    /// field ids are left unchanged.
+    /// Destroys every GameEntity in the scene, not only created ones, resets the price to zero and
+    /// frees every field cell.
     /// </summary>
     public void DestroyAll()
     {
@@ -249,6 +249,7 @@ public class LevelEditor : MonoBehaviour
             Destroy(block.transform.gameObject);
         }
         
+        InitField();
         createdEntities = new List<GameEntity>();
         UpdatePrice();
     }

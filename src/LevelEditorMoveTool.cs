@@ -397,8 +397,9 @@ public class LevelEditorMoveTool : MonoBehaviour {
 
 
 				// The trash effect spawns at the entity's position before the reference is
-				// cleared.
+				// cleared, and the entity's field cell is freed.
 				Instantiate (trashPart, connectedObject.transform.position, Quaternion.identity);
+				levelEditor.SetId (connectedObject.transform.position, map.FieldNode.entityIds.Free);
 
 				Destroy (connectedObject.gameObject);
 

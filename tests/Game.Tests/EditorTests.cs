@@ -81,4 +81,18 @@ public class EditorTests
         Assert.Equal(2, Object.FindObjectsOfType<GameEntity>().Length);
         Assert.Equal(270, PieceAt(9, 10, 10).yRot());
     }
+
+    [Fact]
+    public void TrashedAndClearedPiecesFreeTheirCells()
+    {
+        PlayerRun.Start("Editor02", PlayerRun.NewDataFolder());
+        PlayerRun.Do("frames 3\nmouse 960 540\ndown\nup\nwait 1\ntap 10 10.5 10\nwait 1\nclick MoveToggle\nframes 2\nclick Trash\nframes 2\n"
+            + "tap 10 10.5 10\nframes 2\nmouse MoveY\ndown\nmouse 10 12.2 10\nup\nframes 2");
+        Assert.NotNull(PieceAt(10, 11, 10));
+
+        // After the clear a new first piece can be moved where the old one stood.
+        PlayerRun.Do("click ClearButton\nframes 2\nclick ItemButton(Clone)#1\nmouse 960 540\ndown\nup\nwait 1\nclick MoveToggle\nframes 2\n"
+            + "mouse MoveY\ndown\nmouse 10 12.2 10\nup\nframes 2");
+        Assert.NotNull(PieceAt(10, 11, 10));
+    }
 }
