@@ -404,12 +404,11 @@ public class LevelEditor : MonoBehaviour
 
     public void PlayGame()
     {
-        // Entities outside the grid are destroyed after the local save, and Destroy takes effect
-        // only at the end of the frame, so they are still in both the save and the container made
-        // here.
-        saveManager.SaveBlocksLocal();
-        
+        // Entities outside the grid are cleared before the local save, so neither the save nor the
+        // container made here holds them.
         ClearEntitiesOutsideMap();
+        
+        saveManager.SaveBlocksLocal();
         
         StaticGameVar.SetLastConainer(saveManager.CreateNewContainer());
         StaticGameVar.nextStageType = GameStateHandlerV02.TypesOfStage.playEditorStage;
@@ -426,6 +425,7 @@ public class LevelEditor : MonoBehaviour
 
     public void Exit()
     {
+        ClearEntitiesOutsideMap();
         StaticGameVar.SetLastConainer(saveManager.CreateNewContainer());
         SceneManager.LoadScene("OpenWorld02");
     }
@@ -450,19 +450,23 @@ public class LevelEditor : MonoBehaviour
             float y = item.transform.position.y;
             float z = item.transform.position.z;
 
-            // Upper limits use > mapsize, so a position of exactly 20 survives even though the
-            // last valid index is 19.
-            if ( x < 0 || x > mapsize.x)
+            // The last valid index is 19, so a position of 20 or more is outside. Destroy takes
+            // effect only at the end of the frame, so the entity is also deactivated, which hides it
+            // from FindObjectsOfType at once.
+            if ( x < 0 || x >= mapsize.x)
             {
+                item.gameObject.SetActive(false);
                 Destroy(item.gameObject);
             }
-            else if ( y < 0 || y > mapsize.y)
+            else if ( y < 0 || y >= mapsize.y)
             {
+                item.gameObject.SetActive(false);
                 Destroy(item.gameObject);
                 Debug.Log(item.gameObject.name);
             }
-            else if ( z < 0 || z > mapsize.z)
+            else if ( z < 0 || z >= mapsize.z)
             {
+                item.gameObject.SetActive(false);
                 Destroy(item.gameObject);
                 Debug.Log(item.gameObject.name);
             }

@@ -95,4 +95,17 @@ public class EditorTests
             + "mouse MoveY\ndown\nmouse 10 12.2 10\nup\nframes 2");
         Assert.NotNull(PieceAt(10, 11, 10));
     }
+
+    [Fact]
+    public void PiecesOutsideTheGridAreLeftOutOfTheTestPlay()
+    {
+        string data = PlayerRun.NewDataFolder();
+        PlayerRun.Start("Editor02", data);
+        PlayerRun.Do("frames 3\nmouse 960 540\ndown\nup\nwait 1\ntap 9.5 10 10\nwait 1\ntap 10 10.5 10\nwait 1\nclick MoveToggle\nframes 2");
+        // One piece sits at x 20, just past the last cell; another is dragged off the grid when Play is pressed.
+        PieceAt(9, 10, 10).transform.position = new Vector3(20, 10, 10);
+        PlayerRun.Do("mouse MoveX\ndown\nmouse 40 11 10\nframes 2\nclick PlayButton\nup\nframes 2");
+        Assert.Equal("Block@10,10,10/0", Types(LevelEditorContainer.Load(Path.Combine(data, "createdStage.xml"))));
+        Assert.Equal("Block@10,10,10/0", Types(StaticGameVar.GetLastContainer()));
+    }
 }
