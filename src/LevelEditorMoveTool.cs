@@ -207,8 +207,8 @@ public class LevelEditorMoveTool : MonoBehaviour {
 		{
 				this.transform.position = connectedObject.transform.position;
 				// Runs once per drag. This cell is the source passed to MoveId, and the fallback
-				// if the target cell is taken. The cast truncates, so 4.0 becomes 4.
-				startMoveTilePos = new Vector3 ((int)connectedObject.transform.position.x, (int)connectedObject.transform.position.y, (int)connectedObject.transform.position.z);
+				// if the target cell is taken. Rounding, as in SnapInsideMap, makes 3.9999 the cell 4.
+				startMoveTilePos = new Vector3 (Mathf.RoundToInt (connectedObject.transform.position.x), Mathf.RoundToInt (connectedObject.transform.position.y), Mathf.RoundToInt (connectedObject.transform.position.z));
 
 				Debug.Log ("startDrag at" + connectedObject.transform.position);
 				SyncConnectedObjectWithEditor ();
