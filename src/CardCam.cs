@@ -130,8 +130,8 @@ public class CardCam : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Pinch zoom beats drag; dragStart lasts one frame before drag unless a pinch takes over;
-	/// leaving drag or zoom goes to dragRelease; follow persists until DoFollow ends it.
+	/// Pinch zoom beats drag; dragStart goes on to drag on the next frame that still drags, unless a
+	/// pinch takes over; leaving drag or zoom goes to dragRelease; follow persists until DoFollow ends it.
 	/// </summary>
 	void UpdateState()
 	{
@@ -143,7 +143,7 @@ public class CardCam : MonoBehaviour {
 		else if (isDrag == true && lastCamState != States.drag && lastCamState != States.dragStart) {
 			camState = States.dragStart;
 		}
-		else if (lastCamState == States.dragStart)
+		else if (lastCamState == States.dragStart && isDrag == true)
 		{
 			camState = States.drag;
 		}
@@ -190,7 +190,7 @@ public class CardCam : MonoBehaviour {
 		if(Input.GetButtonDown("Fire1"))
 		{
 			Vector2 pos = Input.mousePosition;
-			if (IsMobile ()) {
+			if (IsMobile () && Input.touchCount > 0) {
 				pos = Input.GetTouch (0).position;
 			}
 
@@ -278,6 +278,8 @@ public class CardCam : MonoBehaviour {
 
 		// Eases 5% of the remaining gap per frame and switches to idle once within 1 unit.
 		transform.position = Vector3.Lerp (transform.position, targetPos, 0.05f);
+		// DoDragRelease eases toward newDragPos after a zoom, so it must be where the follow got to.
+		newDragPos = transform.position;
 
 		if (Vector3.Distance (transform.position, targetPos) < 1f) {
 			camState = States.idle;

@@ -67,4 +67,36 @@ public class WorldMapTests
         Assert.Equal(StageList.SectorKeys.Hills_02, StageList.GetActiveSector());
         Assert.Equal(10, StaticGameVar.currentStage);
     }
+
+    [Fact]
+    public void TheNodeMapCameraTakesAMouseOffWindowsAndMacAndAShortTapOnAPhone()
+    {
+        PlayerRun.Start("LevelSelect", SavedGame());
+        PlayerRun.Do("wait 3");
+        // A desktop that is neither Windows nor macOS has no touches: a click takes the mouse.
+        Application.platform = RuntimePlatform.LinuxPlayer;
+        string log = PlayerRun.Do("mouse 500 500\ndown\nup\nframes 2");
+        // A tap held four frames (not yet a drag) and lifted: it becomes a drag on the frame the finger lifts.
+        Application.platform = RuntimePlatform.Android;
+        InputFeed.SetTouches(new Vector2(500, 500));
+        log += PlayerRun.Do("frames 4");
+        InputFeed.SetTouches();
+        log += PlayerRun.Do("frames 3");
+        Assert.DoesNotContain("Exception", log);
+    }
+
+    [Fact]
+    public void TheNodeMapCameraStaysOnTheCharactersItFollowedWhenZoomed()
+    {
+        PlayerRun.Start("LevelSelect", SavedGame());
+        // Stage 10 was played last; the map's border lets the camera reach its node at (0, 4).
+        StaticGameVar.SetCurrentStage(10);
+        Object.FindObjectOfType<CardCam>().border = new Rect(-10, -10, 60, 30);
+        PlayerRun.Do("wait 3");
+        Vector3 followed = Camera.main.transform.position;
+        Assert.True(followed.y > 2.5f);
+
+        PlayerRun.Do("axis Mouse ScrollWheel 0.1\nframes 2\naxis Mouse ScrollWheel 0\nwait 2");
+        Assert.True(Vector3.Distance(followed, Camera.main.transform.position) < 0.1f);
+    }
 }
