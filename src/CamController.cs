@@ -244,6 +244,8 @@ public class CamController : MonoBehaviour
     // ROTATE THE CAMERA
     public void RotateLeft()
     {
+        if (camState == States.rotating)
+            return;
         rotateTriggered = true;
         gesture = Gestures.swipeLeft;
         cachedRotation.Add(angleStep);
@@ -254,6 +256,8 @@ public class CamController : MonoBehaviour
     // ROTATE THE CAMERA
     public void RotateRight()
     {
+        if (camState == States.rotating)
+            return;
         rotateTriggered = true;
         gesture = Gestures.swipeRight;
         cachedRotation.Add(angleStep);
@@ -521,8 +525,8 @@ public class CamController : MonoBehaviour
 
     private bool PinchAllowedAfterRotate()
     {
-        // Pinch zoom is ignored for 0.5 s after rotateOverTime. That field is only
-        // zero-initialised here, so the gate counts from time zero.
+        // Pinch zoom is ignored for 0.5 s after rotateOverTime, the time DoRotate finished the
+        // last rotation.
         float Ttween = 0.5f;
         if (Time.time - rotateOverTime > Ttween)
             return true;
@@ -763,6 +767,7 @@ public class CamController : MonoBehaviour
             transform.position = dummy.position;
             rotationValue = 0;
             tempAngle = 0;
+            rotateOverTime = Time.time;
             ReCalculateDragStartPoint();
             camState = States.idle;
         }
@@ -949,10 +954,10 @@ public class CamController : MonoBehaviour
     private float TouchSpeed()
     {
         float devider = 0;
-        if (IsMobile())
+        if (IsMobile() && Input.touchCount > 0)
         {
-            // Finger speed as a fraction of screen width per second. On other platforms the value
-            // is always 0, so a press counts as a click by timing alone.
+            // Finger speed as a fraction of screen width per second. On other platforms, or with no
+            // touch, the value is always 0, so a press counts as a click by timing alone.
             devider = Input.GetTouch(0).deltaPosition.magnitude / Time.deltaTime;
             devider /= Screen.width;
         }

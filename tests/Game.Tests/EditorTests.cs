@@ -81,4 +81,14 @@ public class EditorTests
         Assert.Equal(2, Object.FindObjectsOfType<GameEntity>().Length);
         Assert.Equal(270, PieceAt(9, 10, 10).yRot());
     }
+
+    [Fact]
+    public void AQuickClickOnADesktopThatIsNeitherWindowsNorMacPlacesAPieceWithoutAnError()
+    {
+        PlayerRun.Start("Editor02");
+        Application.platform = RuntimePlatform.LinuxPlayer;
+        string log = PlayerRun.Do("frames 3\nmouse 960 540\ndown\nup\nwait 1");
+        Assert.NotNull(PieceAt(10, 10, 10));
+        Assert.DoesNotContain("Exception", log);
+    }
 }
