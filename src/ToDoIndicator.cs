@@ -185,7 +185,7 @@ public class ToDoIndicator : MonoBehaviour {
     {
         Vector3 _mousePos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10);
 
-        if (IsMobile())
+        if (IsMobile() && Input.touchCount > 0)
         {
             _mousePos = new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 10);
         }
