@@ -79,9 +79,9 @@ public class CameraControllerV02 : MonoBehaviour
         // speed is always measured.
         if (Input.touchCount == 1 && lastTouchCount < 2 || isDesktop == true)
         {
-            // The speed is normalised by screen height so that the thresholds mean the same on any
-            // resolution.
-            mouseSpeedVec = (lastMousePosition - Input.mousePosition) / (float)Screen.height * Time.deltaTime * 1000f;
+            // The speed is in screen heights per second so that the thresholds mean the same on any
+            // resolution and frame rate.
+            mouseSpeedVec = (lastMousePosition - Input.mousePosition) / (float)Screen.height / Time.deltaTime;
         }
 
         mouseSpeed = mouseSpeedVec.magnitude;
@@ -131,6 +131,8 @@ public class CameraControllerV02 : MonoBehaviour
     {
         if (gesture == Gestures.drag)
             camState = CamStates.drag;
+        else if (camState == CamStates.drag)
+            camState = CamStates.idle;
     }
 
     void DoDrag()
