@@ -17,9 +17,6 @@ public class CamRotateButton : MonoBehaviour
     void Start()
     {
         _cam = FindObjectOfType<CamController>();
-        // The handler is removed in OnDisable but only added in Start, so re-enabling the object
-        // leaves the button unbound.
-        b_Rotate.OnClick += DoRotate;
         
     }
 
@@ -33,6 +30,11 @@ public class CamRotateButton : MonoBehaviour
         {
             _cam.RotateRight();
         }
+    }
+
+    private void OnEnable()
+    {
+        b_Rotate.OnClick += DoRotate;
     }
 
     private void OnDisable()

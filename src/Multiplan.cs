@@ -10,7 +10,7 @@ public class Multiplan : MonoBehaviour {
 
 	private void Start()
 	{
-		
+		camOldPos = Camera.main.transform.position;
 	}
 
 	private void Update()

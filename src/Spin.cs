@@ -56,10 +56,10 @@ public class Spin : MonoBehaviour {
 
             RaycastHit hit;
             // This casts toward last frame's camera position. Anything in between pulls the camera
-            // in by the hit distance.
+            // in to the hit distance.
             if (Physics.Linecast(target.position, transform.position, out hit))
             {
-                distance -= hit.distance;
+                distance = hit.distance;
             }
             Vector3 negDistance = new Vector3(0, 0, -distance);
             Vector3 position = rotation * negDistance + target.position;
