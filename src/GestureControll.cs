@@ -39,7 +39,7 @@ public class GestureControll : MonoBehaviour
         
     }
 
-    void FixedUpdate()
+    void Update()
     {
         // With several touches, the last touch in the array decides currentInput. With no touches,
         // the previous value is kept.
