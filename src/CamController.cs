@@ -199,9 +199,9 @@ public class CamController : MonoBehaviour
 
 
     /// <summary>
-    /// Centre of the box bounding every GameEntity. The bounds start at 0..20 on each axis, so a
-    /// level lying inside that range still gets a box at least 0..20 and a centre of 10. An empty
-    /// scene gives (10, 10, 10).
+    /// Centre of the box bounding every GameEntity. The bounds start at max 0 and min 20 on each
+    /// axis; every entity lies in the 20-unit field, so each bound ends at the entities' own. An
+    /// empty scene gives (10, 10, 10).
     /// </summary>
     private void SetCenter()
     {

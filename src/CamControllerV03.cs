@@ -380,9 +380,9 @@ public class CamControllerV03 : MonoBehaviour
     {
         GameEntity[] entitys = FindObjectsOfType<GameEntity>();
 
-        // The starting values are fixed, not taken from the first entity. Any axis where every
-        // entity lies between 0 and 20 therefore keeps 0 or 20 as that bound. With no entities at
-        // all, the centre becomes (10,10,10).
+        // The starting values are fixed, not taken from the first entity. Every entity lies in the
+        // map's 20-unit field, so each bound ends at the entities' own. With no entities at all,
+        // the centre becomes (10,10,10).
         float maxX = 0;
         float minX = 20;
 
