@@ -170,7 +170,7 @@ public class ToDoIndicator : MonoBehaviour {
 
     /// <summary>
     /// Only macOS and Windows players and editors use the mouse. Every other platform reads touch
-    /// 0, so a touch must be present.
+    /// 0 where a touch is present.
     /// </summary>
     private bool IsMobile()
     {
@@ -185,7 +185,7 @@ public class ToDoIndicator : MonoBehaviour {
     {
         Vector3 _mousePos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10);
 
-        if (IsMobile())
+        if (IsMobile() && Input.touchCount > 0)
         {
             _mousePos = new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 10);
         }

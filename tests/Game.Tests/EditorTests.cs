@@ -108,4 +108,14 @@ public class EditorTests
         Assert.Equal("Block@10,10,10/0", Types(LevelEditorContainer.Load(Path.Combine(data, "createdStage.xml"))));
         Assert.Equal("Block@10,10,10/0", Types(StaticGameVar.GetLastContainer()));
     }
+
+    [Fact]
+    public void AQuickClickOnADesktopThatIsNeitherWindowsNorMacPlacesAPieceWithoutAnError()
+    {
+        PlayerRun.Start("Editor02");
+        Application.platform = RuntimePlatform.LinuxPlayer;
+        string log = PlayerRun.Do("frames 3\nmouse 960 540\ndown\nup\nwait 1");
+        Assert.NotNull(PieceAt(10, 10, 10));
+        Assert.DoesNotContain("Exception", log);
+    }
 }
