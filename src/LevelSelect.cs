@@ -412,7 +412,7 @@ public class LevelSelect : MonoBehaviour
         ao.allowSceneActivation = false;
         while (!ao.isDone)
         {
-            doorTrans.SetLoading(ao.progress);
+            doorTrans.SetLoading(Mathf.Clamp01(ao.progress / 0.9f));
             if(ao.progress == 0.9f)
             {
                 ao.allowSceneActivation = true;

@@ -87,7 +87,7 @@ void UpdateMoneyLabel () {
 
 		while (!ao.isDone)
 		{
-			loadingBar.fillAmount = ao.progress;
+			loadingBar.fillAmount = Mathf.Clamp01(ao.progress / 0.9f);
 			if (ao.progress == 0.9f)
 			{
 				ao.allowSceneActivation = true;
