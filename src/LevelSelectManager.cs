@@ -122,12 +122,12 @@ public class LevelSelectManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Clicks from items without a LevelSelectNode are ignored.
+    /// Clicks from items without a LevelSelectNode, or on a locked one, are ignored.
     /// </summary>
     void ChooseStage(tk2dUIItem source) {
         Debug.Log("pressed");
         LevelSelectNode node = source.GetComponent<LevelSelectNode>();
-        if(node) {
+        if(node && node.levelState != LevelSelectNode.State.locked) {
 
             selectedNode = node;
         }

@@ -58,10 +58,10 @@ public class WorldMapTests
     }
 
     [Fact]
-    public void TheNodeMapLoadsTheChosenStageInItsSector()
+    public void TheNodeMapIgnoresALockedStageAndLoadsTheChosenStageInItsSector()
     {
         string data = SavedGame();
-        PlayerRun.Run("wait 3\nclick Node10\nwait 3\nquit\n", data, "LevelSelect");
+        PlayerRun.Run("wait 3\nclick Node5\nwait 3\nclick Node10\nwait 3\nquit\n", data, "LevelSelect");
 
         Assert.Equal("Hill_11", SceneManager.GetActiveScene().name);
         Assert.Equal(StageList.SectorKeys.Hills_02, StageList.GetActiveSector());
