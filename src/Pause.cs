@@ -26,7 +26,11 @@ public class Pause : MonoBehaviour
 		{		
 		if (_input==true)
             {
-                _component.Stop();
+                _component.Pause();
+            }
+            else
+            {
+                _component.Resume();
             }
             
             

@@ -22,14 +22,17 @@ public class WorldSelectButton : MonoBehaviour
         {
             lockObject.SetActive(false);
         }
-
-        uiButton.OnClick += LoadStage;
     }
 
     /// <summary>
-    /// Unsubscribes on disable while Start subscribes only once, so a re-enabled button stops
-    /// responding to clicks.
+    /// Subscribes on each enable and unsubscribes on disable, so a re-enabled button responds to
+    /// clicks again.
     /// </summary>
+    void OnEnable()
+    {
+        uiButton.OnClick += LoadStage;
+    }
+
     void OnDisable()
     {
         uiButton.OnClick -= LoadStage;

@@ -50,6 +50,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
     float clipTime;
     int lastFrame = -1;
     bool playing;
+    bool paused;
 
     void Start()
     {
@@ -77,6 +78,11 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
     public void Stop() { playing = false; }
 
+    /// <summary>Holds the clip where it is until Resume; playing another clip keeps it held.</summary>
+    public void Pause() { paused = true; }
+
+    public void Resume() { paused = false; }
+
     void Begin(tk2dSpriteAnimationClip clip)
     {
         currentClip = clip;
@@ -88,7 +94,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
     void Update()
     {
-        if (!playing || currentClip == null) return;
+        if (!playing || paused || currentClip == null) return;
         tk2dSpriteAnimationClip clip = currentClip;
         clipTime += Time.deltaTime;
         float duration = clip.Duration;

@@ -39,6 +39,25 @@ public class WorldMapTests
     }
 
     [Fact]
+    public void ASpriteAnimationGoesOnAfterTheNewsAndAWorldButtonOpensAfterBeingHidden()
+    {
+        PlayerRun.Start("WorldMap_02", SavedGame());
+        tk2dSpriteAnimator effect = new GameObject("Effect").AddComponent<tk2dSpriteAnimator>();
+        effect.playAutomatically = true;
+        effect.gameObject.AddComponent<Pause>();
+        bool completed = false;
+        effect.AnimationCompleted = (animator, clip) => completed = true;
+        PlayerRun.Do("frames 2\nclick NewsButton\nclick CloseNews\nwait 2");
+        Assert.True(completed);
+
+        GameObject world = GameObject.Find("World_Hills_01");
+        world.SetActive(false);
+        world.SetActive(true);
+        PlayerRun.Do("click World_Hills_01\nwait 2");
+        Assert.Equal("HillSelect", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void LevelSelectShowsTheSavedHeartsAndLocksAndLoadsAStage()
     {
         string data = SavedGame();
