@@ -178,7 +178,8 @@ public class StageList {
     }
 
     /// <summary>
-    /// Stays within the given sector. If the name is not found, the input name itself is returned.
+    /// Stays within the given sector. If the name is not found or is the sector's last stage, the
+    /// input name itself is returned.
     /// </summary>
     public static string GetNextLevel(SectorKeys _worldKey, string _levelName)
     {
@@ -191,7 +192,7 @@ public class StageList {
 
         for(int i = 0; i < worldIndex; i++)
         {
-            if(js["worlds"][_worldKey.ToString()]["levels"][i]["name"].Value == _levelName)
+            if(js["worlds"][_worldKey.ToString()]["levels"][i]["name"].Value == _levelName && i + 1 < worldIndex)
             {
                 ReturnIndex = i + 1;
                 _nextLevel = js["worlds"][_worldKey.ToString()]["levels"][ReturnIndex]["name"].Value;
@@ -220,7 +221,7 @@ public class StageList {
                 if (_levellist["worlds"][i]["levels"][j]["name"].Value == levelName)
                 {
 
-                    return _levellist["worlds"][i].Value;
+                    return _levellist["worlds"][i]["sectorKey"].Value;
                 }
             }
         }

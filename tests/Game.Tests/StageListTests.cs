@@ -12,10 +12,10 @@ public class StageListTests
     }
 
     [Fact]
-    public void NextLevelStaysInItsSectorAndTheLastHasNone()
+    public void NextLevelStaysInItsSectorAndTheLastGivesItself()
     {
         Assert.Equal("Hill_02", StageList.GetNextLevel(StageList.SectorKeys.Hills_01, "Hill_01"));
-        Assert.Equal("", StageList.GetNextLevel(StageList.SectorKeys.Hills_01, "Hill_10"));
+        Assert.Equal("Hill_10", StageList.GetNextLevel(StageList.SectorKeys.Hills_01, "Hill_10"));
     }
 
     [Fact]
@@ -23,6 +23,7 @@ public class StageListTests
     {
         Assert.Equal(StageList.SectorKeys.Space_02, StageList.GetSectorOfLevel("Space_11"));
         Assert.Equal(StageList.SectorKeys.Hills_01, StageList.GetSectorOfLevel("NoSuchStage"));
+        Assert.Equal("Hills_02", StageList.GetWorldKeyOfSector("Hill_11"));
         Assert.True(StageList.IsBonusSector(StageList.SectorKeys.Pixel));
         Assert.False(StageList.IsBonusSector(StageList.SectorKeys.Book_02));
         Assert.Equal("Book_19", StageList.GetLastLevelOfSector(StageList.SectorKeys.Book_02));
