@@ -90,7 +90,7 @@ public class LevelSelectManager : MonoBehaviour {
     /// lastState fire only from the frame after a state was recorded.
     /// </summary>
     void SetState () {
-        if (lastState == State.triggerStart)
+        if (currentState == State.triggerStart)
         {
             currentState = State.doStart;
         }
