@@ -227,16 +227,20 @@ public class LevelSelect : MonoBehaviour
             pagePositions[r] = -pageOffset + this.pageOffset;
         }
 
-        nextButton.OnClick += TriggerNextPage;
-        prevButton.OnClick += TriggerPrevPage;
-        exitButton.OnClick += TriggerExit;
-
         RefreschButtons();
 
         if (_uiController)
         {
             SetupNeigbours();
         }
+    }
+
+    // Subscribes on each enable, as OnDisable unsubscribes.
+    private void OnEnable()
+    {
+        nextButton.OnClick += TriggerNextPage;
+        prevButton.OnClick += TriggerPrevPage;
+        exitButton.OnClick += TriggerExit;
     }
 
     private void OnDisable()

@@ -19,7 +19,6 @@ public class WorldManager : MonoBehaviour {
 
 	void Start () {
 		
-		exitButton.OnClick += BackToStart;
 		WorldSelectButton[] worlds = FindObjectsOfType<WorldSelectButton> ();
 		WorldSelectBonus[] bonusWorlds = FindObjectsOfType<WorldSelectBonus> ();
 		StageList.SectorKeys activeSector = StageList.GetActiveSector ();
@@ -37,7 +36,6 @@ public class WorldManager : MonoBehaviour {
 			}
 		}
 		UpdateMoneyLabel ();
-		GameStats.OnMoneyRemoved += UpdateMoneyLabel;
 
 
 		// Collected once here; LoadStage pauses only these.
@@ -47,9 +45,15 @@ public class WorldManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Unsubscribes from the static GameStats event so a disabled manager is not called on money
-	/// changes.
+	/// Subscribes on each enable; OnDisable unsubscribes from the static GameStats event so a
+	/// disabled manager is not called on money changes.
 	/// </summary>
+	void OnEnable()
+	{
+		exitButton.OnClick += BackToStart;
+		GameStats.OnMoneyRemoved += UpdateMoneyLabel;
+	}
+
 	void OnDisable()
 	{
 		GameStats.OnMoneyRemoved -= UpdateMoneyLabel;

@@ -39,7 +39,7 @@ public class WorldMapTests
     }
 
     [Fact]
-    public void ASpriteAnimationGoesOnAfterTheNewsAndAWorldButtonOpensAfterBeingHidden()
+    public void ASpriteAnimationGoesOnAfterTheNewsAndTheWorldMapWorksAfterBeingHidden()
     {
         PlayerRun.Start("WorldMap_02", SavedGame());
         tk2dSpriteAnimator effect = new GameObject("Effect").AddComponent<tk2dSpriteAnimator>();
@@ -50,9 +50,13 @@ public class WorldMapTests
         PlayerRun.Do("frames 2\nclick NewsButton\nclick CloseNews\nwait 2");
         Assert.True(completed);
 
-        GameObject world = GameObject.Find("World_Hills_01");
+        GameObject world = GameObject.Find("World_Hills_01"), manager = GameObject.Find("WorldManager");
         world.SetActive(false);
+        manager.SetActive(false);
         world.SetActive(true);
+        manager.SetActive(true);
+        PlayerRun.Do("click Bonus_Mahler\nclick UnlockButton");
+        Assert.Equal("2 <sprite=0>", GameObject.Find("MoneyLabel").GetComponent<TMPro.TextMeshPro>().text);
         PlayerRun.Do("click World_Hills_01\nwait 2");
         Assert.Equal("HillSelect", SceneManager.GetActiveScene().name);
     }
