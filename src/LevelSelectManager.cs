@@ -90,7 +90,7 @@ public class LevelSelectManager : MonoBehaviour {
     /// lastState fire only from the frame after a state was recorded.
     /// </summary>
     void SetState () {
-        if (lastState == State.triggerStart)
+        if (currentState == State.triggerStart)
         {
             currentState = State.doStart;
         }
@@ -122,12 +122,12 @@ public class LevelSelectManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Clicks from items without a LevelSelectNode are ignored.
+    /// Clicks from items without a LevelSelectNode, or on a locked one, are ignored.
     /// </summary>
     void ChooseStage(tk2dUIItem source) {
         Debug.Log("pressed");
         LevelSelectNode node = source.GetComponent<LevelSelectNode>();
-        if(node) {
+        if(node && node.levelState != LevelSelectNode.State.locked) {
 
             selectedNode = node;
         }

@@ -39,6 +39,29 @@ public class WorldMapTests
     }
 
     [Fact]
+    public void ASpriteAnimationGoesOnAfterTheNewsAndTheWorldMapWorksAfterBeingHidden()
+    {
+        PlayerRun.Start("WorldMap_02", SavedGame());
+        tk2dSpriteAnimator effect = new GameObject("Effect").AddComponent<tk2dSpriteAnimator>();
+        effect.playAutomatically = true;
+        effect.gameObject.AddComponent<Pause>();
+        bool completed = false;
+        effect.AnimationCompleted = (animator, clip) => completed = true;
+        PlayerRun.Do("frames 2\nclick NewsButton\nclick CloseNews\nwait 2");
+        Assert.True(completed);
+
+        GameObject world = GameObject.Find("World_Hills_01"), manager = GameObject.Find("WorldManager");
+        world.SetActive(false);
+        manager.SetActive(false);
+        world.SetActive(true);
+        manager.SetActive(true);
+        PlayerRun.Do("click Bonus_Mahler\nclick UnlockButton");
+        Assert.Equal("2 <sprite=0>", GameObject.Find("MoneyLabel").GetComponent<TMPro.TextMeshPro>().text);
+        PlayerRun.Do("click World_Hills_01\nwait 2");
+        Assert.Equal("HillSelect", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void LevelSelectShowsTheSavedHeartsAndLocksAndLoadsAStage()
     {
         string data = SavedGame();
@@ -58,10 +81,10 @@ public class WorldMapTests
     }
 
     [Fact]
-    public void TheNodeMapLoadsTheChosenStageInItsSector()
+    public void TheNodeMapIgnoresALockedStageAndLoadsTheChosenStageInItsSector()
     {
         string data = SavedGame();
-        PlayerRun.Run("wait 3\nclick Node10\nwait 3\nquit\n", data, "LevelSelect");
+        PlayerRun.Run("wait 3\nclick Node5\nwait 3\nclick Node10\nwait 3\nquit\n", data, "LevelSelect");
 
         Assert.Equal("Hill_11", SceneManager.GetActiveScene().name);
         Assert.Equal(StageList.SectorKeys.Hills_02, StageList.GetActiveSector());
