@@ -1648,7 +1648,7 @@ public class map : MonoBehaviour
 
                     neighbour.g = current.g + GetCost(current, neighbour);
                     neighbour.h = GetCost(neighbour, _end);
-                    neighbour.f = neighbour.f + neighbour.h;
+                    neighbour.f = neighbour.g + neighbour.h;
                     neighbour.parent = current;
                     openList.Add(neighbour);
                    

@@ -15,10 +15,15 @@ public class LevelTests
     static map Level() { return Object.FindObjectOfType<map>(); }
 
     // A path is goal first; one that can't reach the goal gets as near as it can.
-    static bool Reachable(Vector3 from, Vector3 to)
+    static System.Collections.Generic.List<map.FieldNode> Path(Vector3 from, Vector3 to)
     {
         map level = Level();
-        var path = level.CalculatePath(level.field[(int)from.x, (int)from.y, (int)from.z], level.field[(int)to.x, (int)to.y, (int)to.z]);
+        return level.CalculatePath(level.field[(int)from.x, (int)from.y, (int)from.z], level.field[(int)to.x, (int)to.y, (int)to.z]);
+    }
+
+    static bool Reachable(Vector3 from, Vector3 to)
+    {
+        var path = Path(from, to);
         return path.Count > 0 && path[0].pos() == to;
     }
 
@@ -85,6 +90,9 @@ public class LevelTests
         Assert.True(Reachable(love, new Vector3(8, 6, 3)));
         // Beyond the floor's edge there is nothing to stand on.
         Assert.False(Reachable(love, new Vector3(1, 2, 3)));
+        // The shortest way, 7 tiles along x and 5 along z, however often it was searched before.
+        Assert.Equal(12, Path(love, new Vector3(10, 2, 8)).Count);
+        Assert.Equal(12, Path(love, new Vector3(10, 2, 8)).Count);
 
         PlayerRun.Do("tap 9 3 3\nwait 4\ntap 8 5.5 3\nwait 4");
         Assert.Equal(new Vector3(8, 6, 3), At("Love"));
