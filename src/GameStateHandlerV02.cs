@@ -739,7 +739,7 @@ public class GameStateHandlerV02 : MonoBehaviour
                 StageList.SetActiveSector(nextsector);
             }
         }
-        // Every bonus unlock item in the level unlocks its stage, whether or not it was collected.
+        // Every collected bonus unlock item in the level unlocks its stage.
         CheckForUnlockedWorld();
 
         GameStats.SetIsCleared(SceneManager.GetActiveScene().name);
@@ -1099,7 +1099,7 @@ public class GameStateHandlerV02 : MonoBehaviour
     {
         foreach (var item in goodieInGame)
         {
-            if (item.isBonusUnlockItem)
+            if (item.isBonusUnlockItem && item.collected)
             {
                 Debug.Log("bonusunlocked" + item.bonusStageToUnlock);
                 GameStats.SetUnlocked(item.bonusStageToUnlock);

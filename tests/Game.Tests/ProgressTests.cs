@@ -1,3 +1,4 @@
+using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -49,5 +50,24 @@ public class ProgressTests
         Assert.Equal(1, removed);
         Assert.Equal(1, GameStats.GetMoneyAvailable());
         Assert.Equal(new SaveableVector3(3, 1, 2), SaveLoadManager.GetStageInfo("Hill_04").collectedItems[1]);
+    }
+
+    [Fact]
+    public void FinishingAStageUnlocksTheBonusStageOfACollectedBonusItemOnly()
+    {
+        PlayerRun.Start("Hill_01");
+        // Two goodies of the row are bonus unlock items: Love's way to the Buzzer, from the goodie at
+        // x 3 along the row, passes the one at x 10 and leaves the one at x 2.
+        Goodie passed = GameObject.Find("Goodie_10_2_7").GetComponent<Goodie>();
+        Goodie left = GameObject.Find("Goodie_2_2_7").GetComponent<Goodie>();
+        passed.isBonusUnlockItem = left.isBonusUnlockItem = true;
+        passed.bonusStageToUnlock = "GuestTwo_01";
+        left.bonusStageToUnlock = "GuestTwo_02";
+
+        PlayerRun.Do(LevelTests.Started + "tap 3 1.5 7\nwait 5\ntap 10 1.5 7\nwait 6\ntap 10 1.5 8\nwait 12");
+
+        Assert.True(GameStats.isCleared("Hill_01"));
+        Assert.True(GameStats.isOnlyUnlocked("GuestTwo_01"));
+        Assert.False(GameStats.isOnlyUnlocked("GuestTwo_02"));
     }
 }
