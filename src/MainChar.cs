@@ -76,9 +76,9 @@ public class MainChar : MonoBehaviour
     public void TriggerAwake()
     {
         allBlowingOnes = FindObjectsOfType<Blowing>();
+        entityComp = gameObject.GetComponent<GameEntity>();
         // The (int) cast truncates toward zero, e.g. x 2.9 becomes tile 2.
         SetCurrentTilePos(new Vector3((int)this.transform.position.x, (int)this.transform.position.y, (int)this.transform.position.z));
-        entityComp = gameObject.GetComponent<GameEntity>();
         InitPathVisPoints();
         myLineRenderer = GetComponent<LineRenderer>();
         SelectMe(false);

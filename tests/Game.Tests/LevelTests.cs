@@ -31,6 +31,8 @@ public class LevelTests
     public void AWalkATalkThatMovesACreatureAndUndoingBoth()
     {
         PlayerRun.Start("Hill_01");
+        // Love's entity field is left empty, as a scene may leave it: she fetches it herself.
+        GameObject.Find("Love").GetComponent<MainChar>().entityComp = null;
         PlayerRun.Do(Started + "tap 5.5 2 3\nwait 2");
         // Love talks from the side: her heart pulls the LazyOne a tile toward her.
         Assert.Equal(new Vector3(5, 2, 3), At("LazyOne"));
