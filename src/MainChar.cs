@@ -714,6 +714,7 @@ public class MainChar : MonoBehaviour
 
             tempLineColor = Color.Lerp(tempLineColor, Color.clear, -dir * Time.deltaTime);
         }
+        myLine.color = tempLineColor;
     }
     public void SetTalkTarget(Vector3 _talkTarget)
     {
