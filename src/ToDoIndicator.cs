@@ -38,6 +38,18 @@ public class ToDoIndicator : MonoBehaviour {
         } else if (currentState == States.idle)
         {
             DoIdle();
+        } else if (currentState == States.talk)
+        {
+            DoTalk();
+        } else if (currentState == States.walk)
+        {
+            DoWalk();
+        } else if (currentState == States.triggerTalk)
+        {
+            DoTriggerTalk();
+        } else if (currentState == States.triggerWalk)
+        {
+            DoTriggerWalk();
         }
         lastState = currentState;
 

@@ -114,4 +114,17 @@ public class LevelTests
         Assert.Equal(new Vector3(9, 2, 5), At("Love"));
         Assert.Equal(new Vector3(9, 2, 6), At("ColdOne"));
     }
+
+    [Fact]
+    public void HoldingOnACreaturesSideAndLettingGoTalksToIt()
+    {
+        PlayerRun.Start("Hill_01");
+        ToDoIndicator indicator = new GameObject("ToDoIndicator").AddComponent<ToDoIndicator>();
+        indicator.animator = indicator.gameObject.AddComponent<tk2dSpriteAnimator>();
+        indicator.camController = Camera.main.GetComponent<CamController>();
+
+        // Held longer than a click, so only the indicator acts when the pointer lets go.
+        PlayerRun.Do(Started + "mouse 5.5 2 3\ndown\nwait 1\nup\nwait 2");
+        Assert.Equal(new Vector3(5, 2, 3), At("LazyOne"));
+    }
 }
