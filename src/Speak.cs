@@ -58,7 +58,7 @@ public class Speak : MonoBehaviour {
             currentTalkState = TalkStates.aim;
             return;
         }
-        if (currentTalkState == TalkStates.move && Input.GetButton ("Fire1")) {
+        if (currentTalkState != TalkStates.move && Input.GetButton ("Fire1")) {
                 currentTalkState = TalkStates.move;
                 return;
             }

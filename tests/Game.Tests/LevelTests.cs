@@ -127,4 +127,17 @@ public class LevelTests
         PlayerRun.Do(Started + "mouse 5.5 2 3\ndown\nwait 1\nup\nwait 2");
         Assert.Equal(new Vector3(5, 2, 3), At("LazyOne"));
     }
+
+    [Fact]
+    public void AfterAWalkFireTakesTheTalkMarkerBackSoTheStickAimsItAgain()
+    {
+        PlayerRun.Start("Hill_01");
+        Speak marker = new GameObject("Speak").AddComponent<Speak>();
+        marker.gameCam = Camera.main;
+        PlayerRun.Do(Started + "tap 5 1.5 4\nwait 3");
+        Talkable aimed = marker.baseEntitie;
+
+        PlayerRun.Do("down\naxis Horizontal2 1\nwait 1\naxis Horizontal2 0\nup");
+        Assert.NotEqual(aimed, marker.baseEntitie);
+    }
 }
