@@ -658,7 +658,7 @@ public class map : MonoBehaviour
         }
 
 
-        if (currentTalkState == TalkStates.move 
+        if (currentTalkState != TalkStates.move 
             && Input.GetButton("Fire1"))
         {
             currentTalkState = TalkStates.move;
