@@ -16,6 +16,8 @@ public class SortAll : MonoBehaviour
     {
         foreach (tk2dSprite sprite in allSprites)
         {
+            // A sprite destroyed since Start is skipped; its transform is gone.
+            if (sprite == null) { continue; }
             Vector3 posInCamSpace = Camera.main.WorldToScreenPoint(transform.position);
 
             // Sorting order is y rounded up, so y 2.1 gives 3. Sprites created after Start are not
