@@ -23,8 +23,9 @@ public class FadeAwayAfterClick : MonoBehaviour
 
         if (Input.GetButtonDown("Fire1")) { clicks++; }
 
-        // Once the count is reached, this fades to fully transparent black over half a second.
-        if (clicks == clicksBeforeFadeAway)
+        // On the click that reaches the count, this fades to fully transparent black over half a
+        // second.
+        if (Input.GetButtonDown("Fire1") && clicks == clicksBeforeFadeAway)
         {
             iTween.ColorTo(gameObject, new Color(0.0f, 0.0f, 0.0f, 0.0f), 0.5f);
         }
