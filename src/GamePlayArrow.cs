@@ -19,6 +19,10 @@ public class GamePlayArrow : MonoBehaviour
     void Awake()
     {
         Show(false);
+    }
+
+    private void OnEnable()
+    {
         map.OnWalkDenied += DoDeny;
     }
 
