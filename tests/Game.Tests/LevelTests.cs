@@ -15,10 +15,15 @@ public class LevelTests
     static map Level() { return Object.FindObjectOfType<map>(); }
 
     // A path is goal first; one that can't reach the goal gets as near as it can.
-    static bool Reachable(Vector3 from, Vector3 to)
+    static System.Collections.Generic.List<map.FieldNode> Path(Vector3 from, Vector3 to)
     {
         map level = Level();
-        var path = level.CalculatePath(level.field[(int)from.x, (int)from.y, (int)from.z], level.field[(int)to.x, (int)to.y, (int)to.z]);
+        return level.CalculatePath(level.field[(int)from.x, (int)from.y, (int)from.z], level.field[(int)to.x, (int)to.y, (int)to.z]);
+    }
+
+    static bool Reachable(Vector3 from, Vector3 to)
+    {
+        var path = Path(from, to);
         return path.Count > 0 && path[0].pos() == to;
     }
 
@@ -26,6 +31,8 @@ public class LevelTests
     public void AWalkATalkThatMovesACreatureAndUndoingBoth()
     {
         PlayerRun.Start("Hill_01");
+        // Love's entity field is left empty, as a scene may leave it: she fetches it herself.
+        GameObject.Find("Love").GetComponent<MainChar>().entityComp = null;
         PlayerRun.Do(Started + "tap 5.5 2 3\nwait 2");
         // Love talks from the side: her heart pulls the LazyOne a tile toward her.
         Assert.Equal(new Vector3(5, 2, 3), At("LazyOne"));
@@ -85,6 +92,9 @@ public class LevelTests
         Assert.True(Reachable(love, new Vector3(8, 6, 3)));
         // Beyond the floor's edge there is nothing to stand on.
         Assert.False(Reachable(love, new Vector3(1, 2, 3)));
+        // The shortest way, 7 tiles along x and 5 along z, however often it was searched before.
+        Assert.Equal(12, Path(love, new Vector3(10, 2, 8)).Count);
+        Assert.Equal(12, Path(love, new Vector3(10, 2, 8)).Count);
 
         PlayerRun.Do("tap 9 3 3\nwait 4\ntap 8 5.5 3\nwait 4");
         Assert.Equal(new Vector3(8, 6, 3), At("Love"));
@@ -103,5 +113,31 @@ public class LevelTests
         PlayerRun.Do("key tab\ntap 9 1.5 6\nwait 6\ntap 9 2 4.5\nwait 4");
         Assert.Equal(new Vector3(9, 2, 5), At("Love"));
         Assert.Equal(new Vector3(9, 2, 6), At("ColdOne"));
+    }
+
+    [Fact]
+    public void HoldingOnACreaturesSideAndLettingGoTalksToIt()
+    {
+        PlayerRun.Start("Hill_01");
+        ToDoIndicator indicator = new GameObject("ToDoIndicator").AddComponent<ToDoIndicator>();
+        indicator.animator = indicator.gameObject.AddComponent<tk2dSpriteAnimator>();
+        indicator.camController = Camera.main.GetComponent<CamController>();
+
+        // Held longer than a click, so only the indicator acts when the pointer lets go.
+        PlayerRun.Do(Started + "mouse 5.5 2 3\ndown\nwait 1\nup\nwait 2");
+        Assert.Equal(new Vector3(5, 2, 3), At("LazyOne"));
+    }
+
+    [Fact]
+    public void AfterAWalkFireTakesTheTalkMarkerBackSoTheStickAimsItAgain()
+    {
+        PlayerRun.Start("Hill_01");
+        Speak marker = new GameObject("Speak").AddComponent<Speak>();
+        marker.gameCam = Camera.main;
+        PlayerRun.Do(Started + "tap 5 1.5 4\nwait 3");
+        Talkable aimed = marker.baseEntitie;
+
+        PlayerRun.Do("down\naxis Horizontal2 1\nwait 1\naxis Horizontal2 0\nup");
+        Assert.NotEqual(aimed, marker.baseEntitie);
     }
 }
