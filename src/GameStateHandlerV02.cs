@@ -668,8 +668,9 @@ public class GameStateHandlerV02 : MonoBehaviour
     {
         gameCam.SetPaused(true);
 
-        // The stage id comes from the typed level name's hash code plus a trailing space.
-        string stageId = "" + (uploadedLevelName.GetHashCode()) + " ";
+        // The stage id comes from the first four bytes of the typed level name's SHA-256 (the same id
+        // in every run) plus a trailing space.
+        string stageId = "" + (System.BitConverter.ToInt32(System.Security.Cryptography.SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(uploadedLevelName)), 0)) + " ";
         string playerId = GameStats.GetPlayerId();
         string creatorName = GameStats.GetPlayerName();
         int steps = mapComponent.GetSteps();
@@ -1022,8 +1023,7 @@ public class GameStateHandlerV02 : MonoBehaviour
         while (!ao.isDone)
         {
             float progress = Mathf.Clamp01(ao.progress / .9f);
-            // The door gets the raw 0..0.9 progress, not the rescaled value computed above.
-            transitionDoor.SetLoading(ao.progress);
+            transitionDoor.SetLoading(progress);
 
 
             if (ao.progress == 0.9f)
