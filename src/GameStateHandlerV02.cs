@@ -668,9 +668,8 @@ public class GameStateHandlerV02 : MonoBehaviour
     {
         gameCam.SetPaused(true);
 
-        // The stage id comes from the first four bytes of the typed level name's SHA-256 (the same id
-        // in every run) plus a trailing space.
-        string stageId = "" + (System.BitConverter.ToInt32(System.Security.Cryptography.SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(uploadedLevelName)), 0)) + " ";
+        // The stage id comes from the typed level name's stable id plus a trailing space.
+        string stageId = "" + StaticGameVar.StableId(uploadedLevelName) + " ";
         string playerId = GameStats.GetPlayerId();
         string creatorName = GameStats.GetPlayerName();
         int steps = mapComponent.GetSteps();

@@ -104,6 +104,15 @@ public static class StaticGameVar
     }
 
     /// <summary>
+    /// An id for a name that is the same in every run (string.GetHashCode differs from run to run):
+    /// the first four bytes of the name's SHA-256, so it may be negative.
+    /// </summary>
+    public static int StableId(string _name)
+    {
+        return System.BitConverter.ToInt32(System.Security.Cryptography.SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(_name)), 0);
+    }
+
+    /// <summary>
     /// Shows a server message: logged, and put on the scene's overlay box if one is active.
     /// </summary>
     public static void ShowText(string _text)

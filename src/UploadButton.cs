@@ -39,9 +39,9 @@ public class UploadButton : MonoBehaviour {
 		{
 				
 		
-				// The same name and user give the same id in every run (the first four bytes of their
-				// SHA-256). The id may be negative, so the id string can start with "-".
-				int levelId = System.BitConverter.ToInt32 (System.Security.Cryptography.SHA256.Create ().ComputeHash (System.Text.Encoding.UTF8.GetBytes (levelName + StaticGameVar.currentUser)), 0);
+				// The same name and user give the same id in every run. The id may be negative, so the
+				// id string can start with "-".
+				int levelId = StaticGameVar.StableId (levelName + StaticGameVar.currentUser);
 				StaticGameVar.justCreatedStageId = "" + levelId;
 				StaticGameVar.justCreatedAStage = true;
 		

@@ -319,8 +319,7 @@ public class UserGui : MonoBehaviour
         }
 
         output = "registering...";
-        // The first four bytes of the name's SHA-256: the same id in every run.
-        int _id = System.BitConverter.ToInt32(System.Security.Cryptography.SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(username)), 0);
+        int _id = StaticGameVar.StableId(username);
         management.startAddUser(_id.ToString(),username, pw, mail, avatarId);
         
     }

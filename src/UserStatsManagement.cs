@@ -856,9 +856,7 @@ public class UserStatsManagement : MonoBehaviour {
 	
 	string usernameID(string _input)
 	{
-		// The first four bytes of the name's SHA-256: the same id in every run (string.GetHashCode
-		// differs from run to run).
-		int id = System.BitConverter.ToInt32(SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(_input)), 0);
+		int id = StaticGameVar.StableId(_input);
 		return id.ToString();
 	}
 }
