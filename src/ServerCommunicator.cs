@@ -6,7 +6,7 @@ using System.IO;
 
 public class ServerCommunicator : MonoBehaviour
 {
-    private static ServerCommunicator instance6;
+    private static ServerCommunicator instance;
     public string uniqueID;
     public string name3;
     int score;
@@ -14,18 +14,18 @@ public class ServerCommunicator : MonoBehaviour
 
     public static ServerCommunicator Instance
     {
-        get { return instance6; }
+        get { return instance; }
     }
 
     void Awake()
     {
         DontDestroyOnLoad(gameObject);
-        if (instance6 == null)
+        if (instance == null)
         {
-            instance6 = this;
+            instance = this;
 
         }
-        else if (instance6 != this)
+        else if (instance != this)
         {
             Destroy(gameObject);
             return;
