@@ -110,8 +110,7 @@ public class GetDataFromServer : MonoBehaviour {
         }
         else
         {
-            string text = hs_post.text;
-            currentUserStats = text.Split(";"[0]);
+            currentUserStats = hs_post.text.Split(";"[0]);
             outPutInfos = GetUserInfoOutOfArray(currentUserStats);
         }
         callBack(outPutInfos);
@@ -203,8 +202,7 @@ public class GetDataFromServer : MonoBehaviour {
         }
         else
         {
-            string text = hs_post.text;
-            output = text;
+            output = hs_post.text;
             output = output.Replace ("\r", "").Replace("\n", "");
             string [] allValues = output.Split(";"[0]);
             if (allValues[0] != null)
@@ -282,12 +280,12 @@ public class GetDataFromServer : MonoBehaviour {
 
     private UserInfos GetUserInfoOutOfArray(string[] _userStats)
     {
-        string info1 = "created";
-        string info2 = "solved";
-        string info4 = "money";
-        string info5 = "avatarId";
-        string info6 = "username";
-        string info7 = "profileTime";
+        string createdKey = "created";
+        string solvedKey = "solved";
+        string moneyKey = "money";
+        string avatarIdKey = "avatarId";
+        string usernameKey = "username";
+        string profileTimeKey = "profileTime";
 
 
         List<string> levelsSolved = new List<string>();
@@ -302,27 +300,27 @@ public class GetDataFromServer : MonoBehaviour {
         for (int i = 0; i < _userStats.Length; i++)
         {
     
-            if (_userStats[i] == info1)
+            if (_userStats[i] == createdKey)
             {
                 currentList = levelsCreated;
             }
-            else if (_userStats[i] == info2)
+            else if (_userStats[i] == solvedKey)
             {
                 currentList = levelsSolved;
             }
-            else if(_userStats[i] == info7)
+            else if(_userStats[i] == profileTimeKey)
             {
                 currentList = currentProfileTime;
             }
-            else if (_userStats[i] == info4)
+            else if (_userStats[i] == moneyKey)
             {
                 currentList = currentMoney;
             }
-            else if(_userStats[i] == info6)
+            else if(_userStats[i] == usernameKey)
             {
                 currentList = currentUserNames;
             }
-            else if (_userStats[i] == info5)
+            else if (_userStats[i] == avatarIdKey)
             {
                 currentList = currentAvatar;
             }
