@@ -827,14 +827,14 @@ public class UserStatsManagement : MonoBehaviour {
 	
 	bool VerifyEmailAddress(string address)
 	{
-		string[] host = address.Split("@"[0]);
+		string[] addressParts = address.Split("@"[0]);
 		
-		if (host.Length == 2)
+		if (addressParts.Length == 2)
 		{
-			string[] chkhost = host[1].Split("."[0]);
-			if (chkhost.Length >= 2)
+			string[] domainParts = addressParts[1].Split("."[0]);
+			if (domainParts.Length >= 2)
 			{
-				if(chkhost[(chkhost.Length -1)].Length == 0)
+				if(domainParts[(domainParts.Length -1)].Length == 0)
 				{
 					return false;
 				}
