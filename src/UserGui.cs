@@ -339,8 +339,8 @@ public class UserGui : MonoBehaviour
 
     public void SetCurrentUserStat(UserManagement.UserInfos _userInfo)
     {
-        System.Collections.Generic.List<string> _sList = _userInfo.levelsCreatedInfoStream;
-        int _numberCreated = _sList.Count / 3;
+        System.Collections.Generic.List<string> _createdInfoStream = _userInfo.levelsCreatedInfoStream;
+        int _numberCreated = _createdInfoStream.Count / 3;
         int _numberSolved = _userInfo.levelsSolved.Count;
         _statsNumberOfLevels.SetText("" + _numberCreated, true);
         _statsMemberSince.SetText(_userInfo.memberSince, true);
@@ -352,12 +352,12 @@ public class UserGui : MonoBehaviour
         string _s01 = "";
         string _s02 = "";
         float _scrollLength = 1f;
-        float _exceLength = 0.1f;
-        for (int i = 0; i <= _sList.Count - 3; i+= 3)
+        float _lengthPerLevel = 0.1f;
+        for (int i = 0; i <= _createdInfoStream.Count - 3; i+= 3)
         {
-            _s01 += _sList[i + 1] + "\n";
-            _s02 += " earned " + _sList[i + 2] + "\n";
-            _scrollLength += _exceLength;
+            _s01 += _createdInfoStream[i + 1] + "\n";
+            _s02 += " earned " + _createdInfoStream[i + 2] + "\n";
+            _scrollLength += _lengthPerLevel;
         }
 
         
