@@ -126,8 +126,7 @@ public class UserManagement : MonoBehaviour {
         }
         else
         {
-            string _s = hs_post.text;
-            output = _s;
+            output = hs_post.text;
             Debug.Log(output);
             string[] _loginReturn = output.Split(";"[0]);
 
@@ -164,8 +163,7 @@ public class UserManagement : MonoBehaviour {
         }
         else
         {
-            string _s = hs_post.text;
-            output = _s;
+            output = hs_post.text;
 
             
             
@@ -190,8 +188,7 @@ public class UserManagement : MonoBehaviour {
         }
         else
         {
-            string _text = hs_post.text;
-            currentUserStats = _text.Split(";"[0]);
+            currentUserStats = hs_post.text.Split(";"[0]);
             DeconstructUserStats(currentUserStats,_userId);
             TriggerSetUserStats();
         }
