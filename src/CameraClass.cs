@@ -20,6 +20,6 @@ public class CameraClass : MonoBehaviour
 
         // Spins 45 degrees per second about the world up axis through the target's position as
         // captured at Start.
-        transform.RotateAround(point, new Vector3(0.0f, 1.0f, 0.0f), 45 * Time.deltaTime * speedMod);
+        transform.RotateAround(point, Vector3.up, 45 * Time.deltaTime * speedMod);
     }
 }
