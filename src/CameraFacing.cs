@@ -38,9 +38,9 @@ public class CameraFacing : MonoBehaviour
             referenceCamera = GameObject.Find("EditorCam").GetComponent<Camera>();
         // The object looks at a point one unit along the camera's back or forward direction, so it
         // stays parallel to the view plane instead of turning toward the camera's position.
-        Vector3 newPos = transform.position + referenceCamera.transform.rotation * (reverseFace ? Vector3.forward : Vector3.back);
-        Vector3 newRot = referenceCamera.transform.rotation * GetAxis(axis);
-        transform.LookAt(newPos, newRot);
+        Vector3 targetPos = transform.position + referenceCamera.transform.rotation * (reverseFace ? Vector3.forward : Vector3.back);
+        Vector3 targetUp = referenceCamera.transform.rotation * GetAxis(axis);
+        transform.LookAt(targetPos, targetUp);
     }
 
     void LateUpdate()
