@@ -26,7 +26,7 @@ public class CardMaster : MonoBehaviour {
 			Vector3 coord = new Vector3(_card.cardPoints [i].coordinate.x, _card.cardPoints [i].coordinate.y, 0);
 
 
-			LevelSelectNode newDot = Instantiate (cardDots, coord, Quaternion.identity) as LevelSelectNode;
+			LevelSelectNode newDot = Instantiate (cardDots, coord, Quaternion.identity);
 			newDot.SetLevelToLoad (counter);
 			counter++;
 		}
