@@ -81,7 +81,7 @@ public class CameraControllerV02 : MonoBehaviour
         {
             // The speed is in screen heights per second so that the thresholds mean the same on any
             // resolution and frame rate.
-            mouseSpeedVec = (lastMousePosition - Input.mousePosition) / (float)Screen.height / Time.deltaTime;
+            mouseSpeedVec = (lastMousePosition - Input.mousePosition) / Screen.height / Time.deltaTime;
         }
 
         mouseSpeed = mouseSpeedVec.magnitude;
@@ -142,8 +142,6 @@ public class CameraControllerV02 : MonoBehaviour
 
         Vector3 targetDirection = transform.TransformDirection(Vector3.forward);
         targetDirection = new Vector3(targetDirection.x, 0, targetDirection.z);
-        Vector3 targetLeft = transform.TransformDirection(Vector3.left);
-        Vector3 targetUp = Vector3.up;
 
         Vector3 projXZ = ProjectVectorOnPlane(mouseVectorWorld, targetDirection) + transform.position;
 
