@@ -198,12 +198,12 @@ public class CamControllerV03 : MonoBehaviour
         float speed = 2;
         // The overview spot is maxDist straight back from the centre along the current view
         // direction. The rotation is not changed.
-        Vector3 post = center.position + transform.TransformDirection(Vector3.back) * maxDist;
-        transform.position = Vector3.Lerp(transform.position, post, Time.deltaTime * speed);
+        Vector3 overviewPos = center.position + transform.TransformDirection(Vector3.back) * maxDist;
+        transform.position = Vector3.Lerp(transform.position, overviewPos, Time.deltaTime * speed);
 
         // The lerp closes a fixed fraction of the gap each frame, so it only ends once within 0.1
         // units. The drag anchor is then reset so that a held button does not jump the camera.
-        if (Vector3.Distance(post, transform.position) < 0.1f)
+        if (Vector3.Distance(overviewPos, transform.position) < 0.1f)
         {
             toOverview = false;
             DoLock();
