@@ -274,7 +274,7 @@ public class CardCam : MonoBehaviour {
 	{
 		Vector3 dir = transform.TransformDirection (Vector3.forward) * distance;
 		// The goal sits distance units back from the target along the view direction.
-		Vector3 targetPos = new Vector3 (targetObject.transform.position.x, targetObject.transform.position.y, targetObject.transform.position.z) - dir;
+		Vector3 targetPos = targetObject.transform.position - dir;
 
 		// Eases 5% of the remaining gap per frame and switches to idle once within 1 unit.
 		transform.position = Vector3.Lerp (transform.position, targetPos, 0.05f);
@@ -487,7 +487,6 @@ public class CardCam : MonoBehaviour {
 
 	Vector3 CalcRotateCenter()
 	{
-		Vector3 screenPos = Vector3.zero;
 		Vector3 camDir = transform.TransformDirection (Vector3.forward) * distance;
 
 		// Screen centre at the camera plane, pushed distance units forward.
@@ -534,7 +533,7 @@ public class CardCam : MonoBehaviour {
 		camState = _state;
 	}
 
-	public void IsPaused(bool _input)
+	public void SetPaused(bool _input)
 	{
 		paused = _input;
 	}

@@ -76,7 +76,7 @@ public class Pause : MonoBehaviour
         CardCam _cardCamComponent = GetComponent<CardCam>();
         if (_cardCamComponent)
         {
-            _cardCamComponent.IsPaused(_input);
+            _cardCamComponent.SetPaused(_input);
         }
 
         TriggerUserState _tUser = GetComponent<TriggerUserState>();
