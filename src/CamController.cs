@@ -527,8 +527,8 @@ public class CamController : MonoBehaviour
     {
         // Pinch zoom is ignored for 0.5 s after rotateOverTime, the time DoRotate finished the
         // last rotation.
-        float Ttween = 0.5f;
-        if (Time.time - rotateOverTime > Ttween)
+        float pinchDelay = 0.5f;
+        if (Time.time - rotateOverTime > pinchDelay)
             return true;
         return false;
     }
@@ -795,9 +795,7 @@ public class CamController : MonoBehaviour
             // The goal is nearDistance back along the view direction from the target. The
             // _distance argument is not read.
             Vector3 dif = transform.TransformDirection(Vector3.forward) * Mathf.Abs(nearDistance);
-            dif = new Vector3(targetObject.transform.position.x,
-                                                    targetObject.transform.position.y,
-                                                    targetObject.transform.position.z) - dif;
+            dif = targetObject.transform.position - dif;
             // Lerp never reaches the goal exactly, so the camera counts as arrived within 1 unit.
             if (Vector3.Distance(transform.position, dif) < 1)
             {
@@ -834,9 +832,7 @@ public class CamController : MonoBehaviour
         if (!connectedCam.orthographic)
         {
             Vector3 dif = transform.TransformDirection(Vector3.forward) * Mathf.Abs(overviewDistance);
-            dif = new Vector3(center.x,
-                                    center.y,
-                                    center.z) - dif;
+            dif = center - dif;
             if (Vector3.Distance(transform.position, dif) < 1)
             {
                 doFollow = false;
@@ -866,9 +862,7 @@ public class CamController : MonoBehaviour
     void FollowSnap(Transform _object, float _distance)
     {
         Vector3 dif = _object.TransformDirection(Vector3.forward) * Mathf.Abs(_distance);
-        dif = new Vector3(targetObject.transform.position.x,
-                                                targetObject.transform.position.y,
-                                                targetObject.transform.position.z) - dif;
+        dif = targetObject.transform.position - dif;
         _object.position = dif;
     }
 
@@ -906,7 +900,7 @@ public class CamController : MonoBehaviour
     /// </summary>
     float GetPinch()
     {
-        float devider = 0;
+        float pinch = 0;
         float rawPinch = 0;
         if (Input.touchCount == 2)
         {
@@ -923,21 +917,21 @@ public class CamController : MonoBehaviour
             // Positive when the fingers move closer together, which reads as a zoom out. The value
             // is scaled per 1 percent of screen height. Screen.height / 100 is integer division
             // and becomes 0 on screens under 100 px tall.
-            devider = prevTouchDeltaMag - touchDeltaMag;
+            pinch = prevTouchDeltaMag - touchDeltaMag;
 
 
-            devider /= Screen.height / 100;
+            pinch /= Screen.height / 100;
             // A dead zone of ±4 units, so small finger jitter does not count as a pinch. For
             // example, on a 1000 px screen the fingers must close or spread by at least 40 px in
             // one frame.
-            if (devider < 4 && devider > -4)
-                devider = 0;
+            if (pinch < 4 && pinch > -4)
+                pinch = 0;
 
-            devider = Mathf.Round(devider);
+            pinch = Mathf.Round(pinch);
         }
 
         if (IsMobile() || Application.platform == RuntimePlatform.OSXEditor)
-            rawPinch = devider;
+            rawPinch = pinch;
 
         if (Input.GetAxis("Mouse ScrollWheel") != 0f)
         {
@@ -953,19 +947,19 @@ public class CamController : MonoBehaviour
     /// </summary>
     private float TouchSpeed()
     {
-        float devider = 0;
+        float speed = 0;
         if (IsMobile() && Input.touchCount > 0)
         {
             // Finger speed as a fraction of screen width per second. On other platforms, or with no
             // touch, the value is always 0, so a press counts as a click by timing alone.
-            devider = Input.GetTouch(0).deltaPosition.magnitude / Time.deltaTime;
-            devider /= Screen.width;
+            speed = Input.GetTouch(0).deltaPosition.magnitude / Time.deltaTime;
+            speed /= Screen.width;
         }
         else
         {
-            devider /= Screen.width;
+            speed /= Screen.width;
         }
-        return devider;
+        return speed;
     }
 
 
