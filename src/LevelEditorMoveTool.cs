@@ -174,8 +174,7 @@ public class LevelEditorMoveTool : MonoBehaviour {
 		{
 				var difference = startDrag - editorCam.ScreenToWorldPoint (Input.mousePosition);
 
-				var targetDir = activeMoveHandler.transform.TransformDirection (Vector3.forward);
-				var realVector = activeMoveHandler.transform.TransformDirection (Vector3.forward);
+				var axis = activeMoveHandler.transform.TransformDirection (Vector3.forward);
 
 
 				Vector3 point = Math3d.ProjectPointOnPlane (-editorCam.transform.TransformDirection (Vector3.forward), activeMoveHandler.transform.position, editorCam.ScreenToWorldPoint (Input.mousePosition));
@@ -185,16 +184,16 @@ public class LevelEditorMoveTool : MonoBehaviour {
 
 				int direction = 1;
 
-				var angle = Vector3.Dot (realVector, result);
+				var dot = Vector3.Dot (axis, result);
 
-				if (angle < 0) {
+				if (dot < 0) {
 						direction = -1;
 				}
 		
 
-				ShowMovementAxis (activeMoveHandler.transform.position, realVector);
+				ShowMovementAxis (activeMoveHandler.transform.position, axis);
 		
-				connectedObject.transform.position += targetDir * difference.magnitude * direction;
+				connectedObject.transform.position += axis * difference.magnitude * direction;
 
 				this.transform.position = connectedObject.transform.position;
 
@@ -277,8 +276,7 @@ public class LevelEditorMoveTool : MonoBehaviour {
 						if (Physics.Raycast (raycast, out hit, 100)) {
 								GameEntity g = hit.transform.GetComponent<GameEntity> ();
 								if (g) {
-										Vector3 inited = hit.normal + g.transform.position;
-										connectedObject.transform.position = inited;
+										connectedObject.transform.position = hit.normal + g.transform.position;
 								
 								}
 						} else {
@@ -298,10 +296,10 @@ public class LevelEditorMoveTool : MonoBehaviour {
 		/// </summary>
 		void DoRotate ()
 		{
-				Vector3 axis = new Vector3 (0, 90, 0);
-				connectedObject.transform.eulerAngles += axis;
+				Vector3 turn = new Vector3 (0, 90, 0);
+				connectedObject.transform.eulerAngles += turn;
 
-				levelEditor.RotateEntity (connectedObject.transform.position, axis);
+				levelEditor.RotateEntity (connectedObject.transform.position, turn);
 
 				SyncConnectedObjectWithEditor ();				
 		}
