@@ -27,7 +27,7 @@ public class LevelEditor : MonoBehaviour
 
     public GameEntity[] elementsToBuild;
 
-    private XmlSaver saveManager;
+    private XmlSaver xmlSaver;
 
     public bool depthMode;
 
@@ -92,7 +92,7 @@ public class LevelEditor : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        saveManager = FindObjectOfType<XmlSaver>();
+        xmlSaver = FindObjectOfType<XmlSaver>();
         
         SetupItemsToUseUI();
         
@@ -100,7 +100,7 @@ public class LevelEditor : MonoBehaviour
         
         // A container kept from an earlier session, such as before a test play, is rebuilt before
         // the entity list below is collected, so its blocks are counted and priced.
-        if (StaticGameVar.GetLastContainer() != null) saveManager.Reconstruct(StaticGameVar.GetLastContainer());
+        if (StaticGameVar.GetLastContainer() != null) xmlSaver.Reconstruct(StaticGameVar.GetLastContainer());
         
         TriggerBuildState();
         FindObjectOfType<CamController>().SetPaused(false);
@@ -408,9 +408,9 @@ public class LevelEditor : MonoBehaviour
         // container made here holds them.
         ClearEntitiesOutsideMap();
         
-        saveManager.SaveBlocksLocal();
+        xmlSaver.SaveBlocksLocal();
         
-        StaticGameVar.SetLastConainer(saveManager.CreateNewContainer());
+        StaticGameVar.SetLastConainer(xmlSaver.CreateNewContainer());
         StaticGameVar.nextStageType = GameStateHandlerV02.TypesOfStage.playEditorStage;
         SceneManager.LoadScene("EditorPlay");
         editMode = false;
@@ -426,7 +426,7 @@ public class LevelEditor : MonoBehaviour
     public void Exit()
     {
         ClearEntitiesOutsideMap();
-        StaticGameVar.SetLastConainer(saveManager.CreateNewContainer());
+        StaticGameVar.SetLastConainer(xmlSaver.CreateNewContainer());
         SceneManager.LoadScene("OpenWorld02");
     }
     
