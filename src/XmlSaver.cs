@@ -93,14 +93,14 @@ public class XmlSaver : MonoBehaviour
 
         for (int i = 0; i < container.Blocks.Count; i++)
         {
-            LevelEditorBlock i_LevelEditorBlock = container.Blocks[i];
+            LevelEditorBlock block = container.Blocks[i];
 
-            Vector3 newPos = new Vector3(i_LevelEditorBlock.x, i_LevelEditorBlock.y, i_LevelEditorBlock.z);
-            Quaternion newRot = Quaternion.Euler(new Vector3(i_LevelEditorBlock.rX, i_LevelEditorBlock.rY, i_LevelEditorBlock.rZ));
+            Vector3 newPos = new Vector3(block.x, block.y, block.z);
+            Quaternion newRot = Quaternion.Euler(new Vector3(block.rX, block.rY, block.rZ));
 
             // Angles are in degrees. An entityType with no entry in possibleEntities gives null,
             // and Instantiate throws on it, so the remaining blocks are skipped.
-            Instantiate(GetAssetOfType(i_LevelEditorBlock.entityType), newPos, newRot);
+            Instantiate(GetAssetOfType(block.entityType), newPos, newRot);
         }
     }
 
