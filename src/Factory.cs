@@ -29,15 +29,15 @@ public class Factory : MonoBehaviour
             
             // GetUpperBound returns the last valid index, not the length, so the loops below
             // compare with <= to reach it.
-            int lengthX = _fieldArray.GetUpperBound(0);
-            int lengthY = _fieldArray.GetUpperBound(1);
-            int lengthZ = _fieldArray.GetUpperBound(2);
+            int lastX = _fieldArray.GetUpperBound(0);
+            int lastY = _fieldArray.GetUpperBound(1);
+            int lastZ = _fieldArray.GetUpperBound(2);
 
-            for (int x = _fieldArray.GetLowerBound(0); x <= lengthX; x++)
+            for (int x = _fieldArray.GetLowerBound(0); x <= lastX; x++)
             {
-                for (int y = _fieldArray.GetLowerBound(1); y <= lengthY; y++)
+                for (int y = _fieldArray.GetLowerBound(1); y <= lastY; y++)
                 {
-                    for (int z = _fieldArray.GetLowerBound(2); z <= lengthZ; z++)
+                    for (int z = _fieldArray.GetLowerBound(2); z <= lastZ; z++)
                     {
                         map.FieldNode currentNode= _fieldArray[x, y, z];
                         
@@ -132,9 +132,9 @@ public class Factory : MonoBehaviour
         }
     }
 
-    private void ConnectFields(Vector3 f01Pos, Vector3 f02Pos)
+    private void ConnectFields(Vector3 fromPos, Vector3 toPos)
     {
-        _levelEditor.field[((int) f01Pos.x),((int) f01Pos.y),((int) f01Pos.z)].AddNeighbour(_levelEditor.field[((int) f02Pos.x), ((int) f02Pos.y), ((int) f02Pos.z)]);
+        _levelEditor.field[((int) fromPos.x),((int) fromPos.y),((int) fromPos.z)].AddNeighbour(_levelEditor.field[((int) toPos.x), ((int) toPos.y), ((int) toPos.z)]);
     }
 
     private bool FieldIsFactoryElement(int _x, int _y, int _z)
