@@ -24,7 +24,7 @@ public class SpawnManager : MonoBehaviour {
 
 				Vector3 worldPos = editorCam.ScreenToWorldPoint (new Vector3 (50, 50, 30));
 
-				GameEntity connectedObject = GameObject.Instantiate (newEntity, worldPos, Quaternion.identity) as GameEntity;
+				GameEntity connectedObject = GameObject.Instantiate (newEntity, worldPos, Quaternion.identity);
 
 				moveTool.TriggerSetConnectedObject (connectedObject);
 				moveTool.TriggerState (LevelEditorMoveTool.moveStates.initPlace);
