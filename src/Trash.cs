@@ -15,7 +15,6 @@ public class Trash : MonoBehaviour {
 				// the screen size, at the same depth. At 1920x1080 the offset is 240 by 135
 				// pixels.
 				Vector3 screenPos = editorCam.WorldToScreenPoint (transform.parent.position);
-				Vector3 screenPos2 = editorCam.ScreenToWorldPoint (screenPos + new Vector3 (Screen.width / 8, Screen.height / 8, 0));
-				transform.position = screenPos2;
+				transform.position = editorCam.ScreenToWorldPoint (screenPos + new Vector3 (Screen.width / 8, Screen.height / 8, 0));
 		}
 }
