@@ -16,21 +16,21 @@ public class WorldCubePos : MonoBehaviour {
         // it is symmetric about x = 0.
         float angle = -Mathf.Cos(Mathf.Abs(this.transform.position.x) * factor2) * factor;
 
-        float moveInput = transform.position.x + Input.GetAxis("Horizontal") * Time.deltaTime * speed;
+        float newX = transform.position.x + Input.GetAxis("Horizontal") * Time.deltaTime * speed;
 
         // Past ±20 the cube wraps to the opposite edge instead of stopping.
         if (transform.position.x > 20)
         {
-            moveInput = -20f;
+            newX = -20f;
         }
 
         else if(transform.position.x < -20)
         {
-            moveInput = 20f;
+            newX = 20f;
         }
 
 
-        this.transform.position = new Vector3(moveInput, transform.position.y, angle);
+        this.transform.position = new Vector3(newX, transform.position.y, angle);
         this.transform.eulerAngles = new Vector3(0, angle, 0);
     }
 }
