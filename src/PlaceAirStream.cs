@@ -34,8 +34,8 @@ public class PlaceAirStream : MonoBehaviour
         float _x = Random.Range(minMaxX.x, minMaxX.y);
         float _y = Random.Range(minMaxY.x,minMaxY.y);
         Vector3 _camPosition = Camera.main.transform.position;
-        Vector3 _newPosRandomX = new Vector3(_x, _y, 0);
-        Vector3 _newPosition = _newPosRandomX + _camPosition + (Camera.main.transform.TransformDirection(Vector3.forward) * 25);
+        Vector3 _randomOffset = new Vector3(_x, _y, 0);
+        Vector3 _newPosition = _randomOffset + _camPosition + (Camera.main.transform.TransformDirection(Vector3.forward) * 25);
         transform.position = _newPosition;
     }
 
