@@ -8,13 +8,13 @@ public class WorldMapLevelInfoLabel : MonoBehaviour {
 
 
 	private WorldSelectButton _button;
-	private WorldSelectBonus _isBonus;
+	private WorldSelectBonus _bonus;
 
 	private bool isPaused;
 	void Start ()
 	{
 		_button = GetComponent<WorldSelectButton> ();
-		_isBonus = GetComponent<WorldSelectBonus> ();
+		_bonus = GetComponent<WorldSelectBonus> ();
 		int numberOfHearts = 0;
 		// The button wins when both components exist; with neither, no text is set and hearts stay
 		// 0.
@@ -23,10 +23,10 @@ public class WorldMapLevelInfoLabel : MonoBehaviour {
 			_sign.SetText (Localization.Get (_button.worldKey + "Headline"));
 			numberOfHearts = ReturnNumberOfHearts (_button.worldKey);
 		}
-		else if(_isBonus)
+		else if(_bonus)
 		{
-			_sign.SetText (Localization.Get (_isBonus.worldKey + "Headline"));
-			numberOfHearts = ReturnNumberOfHearts (_isBonus.worldKey);
+			_sign.SetText (Localization.Get (_bonus.worldKey + "Headline"));
+			numberOfHearts = ReturnNumberOfHearts (_bonus.worldKey);
 		}
 		_sign.Show (false);
 		_sign.SetHearts (numberOfHearts);
