@@ -23,12 +23,12 @@ public class WorldMapInfoScreen : MonoBehaviour {
 
 		// Entries come in pairs, steps then name, split on ';'. An unpaired last element is
 		// skipped, e.g. "12;Ann;15;Bo" gives lines 0 and 1.
-		string[] names = _text.Split (";" [0]);
+		string[] entries = _text.Split (";" [0]);
 		string labelString = "Highscore \n";
 
 		int counter = 0;
-		for (int i = 0; i < names.Length-1; i+=2) {
-			labelString += counter + ".  " + names[i+1] + " steps: " + names [i] + "\n";
+		for (int i = 0; i < entries.Length-1; i+=2) {
+			labelString += counter + ".  " + entries[i+1] + " steps: " + entries [i] + "\n";
 			counter++;
 		}
 
