@@ -21,16 +21,16 @@ public class Pause : MonoBehaviour
 		}
 		
 		
-		tk2dSpriteAnimator _component = GetComponent<tk2dSpriteAnimator>();
-		if( _component)
+		tk2dSpriteAnimator _spriteAnimator = GetComponent<tk2dSpriteAnimator>();
+		if( _spriteAnimator)
 		{		
 		if (_input==true)
             {
-                _component.Pause();
+                _spriteAnimator.Pause();
             }
             else
             {
-                _component.Resume();
+                _spriteAnimator.Resume();
             }
             
             
@@ -97,10 +97,10 @@ public class Pause : MonoBehaviour
             _fadeOn.SetPaused(_input);
         }
 
-        WorldMapLevelInfoLabel _wMap = GetComponent<WorldMapLevelInfoLabel>();
-        if (_wMap)
+        WorldMapLevelInfoLabel _infoLabel = GetComponent<WorldMapLevelInfoLabel>();
+        if (_infoLabel)
         {
-            _wMap.Pause(_input);
+            _infoLabel.Pause(_input);
         }
 
         WorldSelectButton _world = GetComponent<WorldSelectButton>();
