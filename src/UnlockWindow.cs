@@ -66,15 +66,15 @@ public class UnlockWindow : MonoBehaviour {
 		Pause (true);
 		windowGRP.SetActive (true);
 
-		string returnString = Localization.Get (_bonus.worldKey.ToString () + "Des");
+		string description = Localization.Get (_bonus.worldKey.ToString () + "Des");
 
 		//Check if player can buy
 		if (GameStats.GetMoneyAvailable () < _bonus.cost) {
-			returnString += "\n" + Localization.Get ("NotEnoughMoney");
+			description += "\n" + Localization.Get ("NotEnoughMoney");
 		}
 
 		l_collectMore.enabled = false;
-		l_des.text = returnString;
+		l_des.text = description;
 		l_price.text = _bonus.cost + " <sprite=0>";
 		l_BonusHeader.text = Localization.Get (_bonus.worldKey + "Headline");
 		_worldIcon.sprite = _bonus.worldIcon;
