@@ -165,10 +165,10 @@ public class LevelSelect : MonoBehaviour
         allLevels = StageList.getLevelsOfWorld(StageList.activeSectorKey);
 
         //Space out the pages:
-        int numberOf = rows * columns;
+        int buttonsPerPage = rows * columns;
         int allLevelsLength = allLevels.Count;
         // Ten buttons per page, rounded up: 23 levels give 3 pages, and the last one holds 3.
-        numberOfPages = Mathf.CeilToInt((float)allLevels.Count / (float)numberOf);
+        numberOfPages = Mathf.CeilToInt((float)allLevels.Count / buttonsPerPage);
         pagePositions = new Vector3[numberOfPages];
         int index = 0;
 
@@ -177,19 +177,19 @@ public class LevelSelect : MonoBehaviour
         pageContainer.transform.position = pageContainer.transform.position + pageOffset;
 
         //spawn leveslButtons
-        for (int r = 0; r < numberOfPages; r++)
+        for (int pageIndex = 0; pageIndex < numberOfPages; pageIndex++)
         {
             GameObject page = new GameObject();
             pages.Add(page);
             page.transform.parent = pageContainer.transform;
-            page.name = "Page" + r;
+            page.name = "Page" + pageIndex;
             int indexRow = 0;
             int indexColumn = 0;
             float padding = 1.5f;
             // 5 * 1.5 / 2 - 1 = 2.75, so the column x values 0..6 become -2.75..3.25.
-            Vector3 halfSpacing = new Vector3(((float)columns * padding) / 2f-1f, 0f, 0f);
+            Vector3 halfSpacing = new Vector3((columns * padding) / 2f-1f, 0f, 0f);
             Vector3 pageSpacing = Vector3.zero;
-            for (int i = 0; i < numberOf; i++)
+            for (int i = 0; i < buttonsPerPage; i++)
             {
                 if (index >= allLevelsLength)
                     break;
@@ -218,13 +218,13 @@ public class LevelSelect : MonoBehaviour
                 _newOne.transform.localPosition = _position - halfSpacing + pageSpacing;
             }
             // Pages sit 5 * 1.5 * 1.5 = 11.25 units apart.
-            float offsetForWidth = (float)columns * padding *1.5f;
-            Vector3 pageOffset = new Vector3(offsetForWidth * r, 0f, 0f);
+            float offsetForWidth = columns * padding *1.5f;
+            Vector3 pageOffset = new Vector3(offsetForWidth * pageIndex, 0f, 0f);
 
             page.transform.localPosition = pageOffset;
-            // The local pageOffset shadows the field. The container position that shows page r is
-            // (-11.25 * r, 0.4, 0).
-            pagePositions[r] = -pageOffset + this.pageOffset;
+            // The local pageOffset shadows the field. The container position that shows a page is
+            // (-11.25 * pageIndex, 0.4, 0).
+            pagePositions[pageIndex] = -pageOffset + this.pageOffset;
         }
 
         RefreschButtons();
