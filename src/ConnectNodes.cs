@@ -30,7 +30,7 @@ public class ConnectNodes : MonoBehaviour {
 		for (int i = 0; i < stepCount; i++) 
 		{
 			Vector3 newDotPos = p01 + direction * i * distanceOfDots;
-			GameObject g = Instantiate (connectionDot, newDotPos, Quaternion.identity) as GameObject;
+			Instantiate (connectionDot, newDotPos, Quaternion.identity);
 		}
 	}
 

@@ -296,7 +296,7 @@ public class LevelSelectManager : MonoBehaviour {
 
 
     void PlaceBeamEffect (Vector3 _pos) {
-        tk2dSpriteAnimator newBeam = Instantiate<tk2dSpriteAnimator>(appearEffect, _pos, Quaternion.identity);
+        Instantiate<tk2dSpriteAnimator>(appearEffect, _pos, Quaternion.identity);
     }
 
 
