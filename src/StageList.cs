@@ -81,13 +81,9 @@ public class StageList {
     private static JSONNode parseLevelList()
     {
 
-        string levelList = "LevelList";
-
-        levelList = "LevelList";
-
         if (jsLevellist == null)
         {
-            jsLevellist = JSON.Parse(((TextAsset)Resources.Load(levelList, typeof(TextAsset))).text);
+            jsLevellist = JSON.Parse(((TextAsset)Resources.Load("LevelList", typeof(TextAsset))).text);
         }
 
 
@@ -140,7 +136,6 @@ public class StageList {
         int _index = 0;
 
         List<string> _levels = getLevelsOfWorld(_worldKey) ;
-        JSONNode _levellist = parseLevelList();
 
         for (int i = 0 ; i < _levels.Count ; i ++)
         {
@@ -186,13 +181,13 @@ public class StageList {
         string _nextLevel = _levelName;
 
         JSONNode js = parseLevelList();
-        int worldIndex = js["worlds"][_worldKey.ToString()]["levels"].Count;
+        int levelCount = js["worlds"][_worldKey.ToString()]["levels"].Count;
 
         int ReturnIndex = 0;
 
-        for(int i = 0; i < worldIndex; i++)
+        for(int i = 0; i < levelCount; i++)
         {
-            if(js["worlds"][_worldKey.ToString()]["levels"][i]["name"].Value == _levelName && i + 1 < worldIndex)
+            if(js["worlds"][_worldKey.ToString()]["levels"][i]["name"].Value == _levelName && i + 1 < levelCount)
             {
                 ReturnIndex = i + 1;
                 _nextLevel = js["worlds"][_worldKey.ToString()]["levels"][ReturnIndex]["name"].Value;
@@ -210,7 +205,7 @@ public class StageList {
     /// Returns the literal "not in List" when no world contains the stage, so callers compare
     /// against that string.
     /// </summary>
-    public static string GetWorldKeyOfSector(string levelName)
+    public static string GetSectorKeyOfLevel(string levelName)
     {
         JSONNode _levellist = parseLevelList();
 
@@ -389,7 +384,7 @@ public class StageList {
 
         foreach (JSONNode node in _levellist["bonus"]["scenes"].Childs)
         {
-            _levelList.Add((string)node );
+            _levelList.Add(node );
         }
 
         return _levelList;
@@ -573,8 +568,8 @@ public class StageList {
                 levelDesc.cutsceneStart = lvl["cutsceneStart"].Value;
                 // Path "Hills" and name "L1" give "Assets/_scenes/Hills/L1.unity".
                 levelDesc.path = "Assets/_scenes/" + (string)node["path"] + "/" + levelDesc.name + ".unity";
-                levelDesc.worldName = (string)node["name"];
-                levelDesc.languageKey = (string)node["key"];
+                levelDesc.worldName = node["name"];
+                levelDesc.languageKey = node["key"];
                 levelDesc.levelNumber = levelNum + 1;
                 levelDesc.worldLevelNumber = worldLevelNum++;
                 levelDesc.music = getMusicFromNode(lvl);

@@ -23,7 +23,7 @@ public class StageListTests
     {
         Assert.Equal(StageList.SectorKeys.Space_02, StageList.GetSectorOfLevel("Space_11"));
         Assert.Equal(StageList.SectorKeys.Hills_01, StageList.GetSectorOfLevel("NoSuchStage"));
-        Assert.Equal("Hills_02", StageList.GetWorldKeyOfSector("Hill_11"));
+        Assert.Equal("Hills_02", StageList.GetSectorKeyOfLevel("Hill_11"));
         Assert.True(StageList.IsBonusSector(StageList.SectorKeys.Pixel));
         Assert.False(StageList.IsBonusSector(StageList.SectorKeys.Book_02));
         Assert.Equal("Book_19", StageList.GetLastLevelOfSector(StageList.SectorKeys.Book_02));
