@@ -197,8 +197,8 @@ public class map : MonoBehaviour
         walkBoxPool = new List<WalkBox>();
         for (int i = 0; i < entities.Length; i++)
         {
-            WalkBox power = Instantiate(walkBox);
-            walkBoxPool.Add(power);
+            WalkBox box = Instantiate(walkBox);
+            walkBoxPool.Add(box);
         }
     }
     void AddWalkBox(Vector3 _pos)
@@ -263,8 +263,8 @@ public class map : MonoBehaviour
         UpdateJustClicked();
         if (justClicked)
         {
-            Vector3 test = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 1));
-            touch.transform.position = test;
+            Vector3 touchPos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 1));
+            touch.transform.position = touchPos;
             touch.Play("click");
         }
         clickedGameObj = JustClickedGameObj();
@@ -703,29 +703,29 @@ public class map : MonoBehaviour
         Talkable nearestEntity = currentSelectedToTalkTo.GetComponent<Talkable>();
         Vector2 aimDir = InputInterface();
         float diffAngle = 45;
-        Vector2 startEntity = ScreenPos(currentSelectedToTalkTo.transform);
-        List<Talkable> amountOfPossybles = new List<Talkable>();
+        Vector2 basePos = ScreenPos(currentSelectedToTalkTo.transform);
+        List<Talkable> candidates = new List<Talkable>();
         for (int i = 0; i < talkableEntities.Length; i++)
         {
-            Vector2 targetEntity = ScreenPos(talkableEntities[i].transform);
-            float diff = AimAngleDiff(aimDir, startEntity, targetEntity);
+            Vector2 entityPos = ScreenPos(talkableEntities[i].transform);
+            float diff = AimAngleDiff(aimDir, basePos, entityPos);
             if (diff <= diffAngle && talkableEntities[i] != currentSelectedToTalkTo)
             {
-                amountOfPossybles.Add(talkableEntities[i]);
-                nearestEntity = amountOfPossybles[0];
+                candidates.Add(talkableEntities[i]);
+                nearestEntity = candidates[0];
                 Debug.Log("New entity selected");
             }
         }
-        if (amountOfPossybles.Count > 0)
+        if (candidates.Count > 0)
         {
-            float tempDistance = Vector2.Distance(ScreenPos(amountOfPossybles[0].transform), startEntity);
-            for (int i = 0; i < amountOfPossybles.Count; i++)
+            float tempDistance = Vector2.Distance(ScreenPos(candidates[0].transform), basePos);
+            for (int i = 0; i < candidates.Count; i++)
             {
-                float actulDistance = Vector2.Distance(ScreenPos(amountOfPossybles[i].transform), startEntity);
+                float actulDistance = Vector2.Distance(ScreenPos(candidates[i].transform), basePos);
                 if (actulDistance <= tempDistance)
                 {
                     tempDistance = actulDistance;
-                    nearestEntity = amountOfPossybles[i];
+                    nearestEntity = candidates[i];
                 }
             }
         }
@@ -746,8 +746,8 @@ public class map : MonoBehaviour
 
     float AimAngleDiff(Vector2 aimDir, Vector2 basePos, Vector2 targetPos)
     {
-        Vector2 blickDir = targetPos - basePos;
-        return Vector2.Angle(aimDir, blickDir);
+        Vector2 targetDir = targetPos - basePos;
+        return Vector2.Angle(aimDir, targetDir);
     }
 
     /// <summary>
@@ -987,13 +987,13 @@ public class map : MonoBehaviour
     /// Valid coordinates run from 0 to 19 on each axis. The test uses floats, so −0.5 is out of
     /// bounds even though a cast to int would give 0.
     /// </summary>
-    bool IsOutOfBounds(Vector3 size)
+    bool IsOutOfBounds(Vector3 pos)
     {
-        if (size.x < 0 || size.y < 0 || size.z < 0)
+        if (pos.x < 0 || pos.y < 0 || pos.z < 0)
         {
             return true;
         }
-        if (size.x >= fieldDimension.x || size.y >= fieldDimension.y || size.z >= fieldDimension.z)
+        if (pos.x >= fieldDimension.x || pos.y >= fieldDimension.y || pos.z >= fieldDimension.z)
         {
             return true;
         }
