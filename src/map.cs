@@ -1083,7 +1083,7 @@ public class map : MonoBehaviour
     /// <summary>
     /// Returns the first GameEntity with the given id in FindObjectsOfType order, or null.
     /// </summary>
-    public GameEntity GetHate(FieldNode.entityIds id)
+    public GameEntity GetEntity(FieldNode.entityIds id)
     {
         foreach(GameEntity e in GameObject.FindObjectsOfType<GameEntity>())
         {
