@@ -574,7 +574,6 @@ public class map : MonoBehaviour
                 {
                     return null;
                 }
-                Vector3 normal = hit.normal;
                 return hit.transform.gameObject;
             }
         }
@@ -1262,12 +1261,12 @@ public class map : MonoBehaviour
 
     public Vector3 RoundCiel(Vector3 _input)
     {
-        return new Vector3((int)Mathf.CeilToInt(_input.x), (int)Mathf.CeilToInt(_input.y), (int)Mathf.CeilToInt(_input.z));
+        return new Vector3(Mathf.CeilToInt(_input.x), Mathf.CeilToInt(_input.y), Mathf.CeilToInt(_input.z));
     }
 
     public Vector3 Round(Vector3 _input)
     {
-        return new Vector3((int)Mathf.RoundToInt(_input.x), (int)Mathf.RoundToInt(_input.y), (int)Mathf.RoundToInt(_input.z));
+        return new Vector3(Mathf.RoundToInt(_input.x), Mathf.RoundToInt(_input.y), Mathf.RoundToInt(_input.z));
     }
 
     /// <summary>
