@@ -96,7 +96,7 @@ public class ToDoIndicator : MonoBehaviour {
                     // it hit side of NPC
                     
                 }
-                else if (hit.normal.normalized == new Vector3(0,1,0) && Input.GetButton("Fire1") && _talkable && (Time.time - downTime > timeBeforeReact))
+                else if (hit.normal.normalized == Vector3.up && Input.GetButton("Fire1") && _talkable && (Time.time - downTime > timeBeforeReact))
                 {
                     currentState = States.walk;
                     currentEntity = hit.transform.GetComponent<GameEntity>();

@@ -1470,7 +1470,7 @@ public class map : MonoBehaviour
             // Drop rule: stepping sideways off a ledge links to the landing tile below testPos,
             // not to testPos. Both columns must have something beneath them. The cell straight
             // above is left out because its landing column runs back down through this node.
-            if(free && !grounded && !FallToDeath(pos) && !FallToDeath(testPos) && isGrounded(pos) && neighbours[i] != new Vector3(0,1,0))
+            if(free && !grounded && !FallToDeath(pos) && !FallToDeath(testPos) && isGrounded(pos) && neighbours[i] != Vector3.up)
             {
               
                 var tempNode = GetLandingTileNode(testPos);
@@ -1488,7 +1488,7 @@ public class map : MonoBehaviour
             // Climb rule: the neighbour is occupied and the cell on top of it is free and
             // grounded, so the edge goes one level up. Nothing may be directly above this node.
             // The downward direction is left out because testPos + up would be this node itself.
-            if (!free && !UnderCieling(pos) && isFree(testPos + Vector3.up)  && isGrounded(pos) && isGrounded(testPos + Vector3.up) && neighbours[i] != new Vector3(0,-1,0))
+            if (!free && !UnderCieling(pos) && isFree(testPos + Vector3.up)  && isGrounded(pos) && isGrounded(testPos + Vector3.up) && neighbours[i] != Vector3.down)
             {
              
                 var tempNode = field[(int)testPos.x, (int)testPos.y + 1, (int)testPos.z];
@@ -1929,7 +1929,7 @@ public class map : MonoBehaviour
     {
         Vector3 forwardRayDir = Camera.main.transform.TransformDirection(Vector3.forward);
         // A camera looking straight along +z gets its plane normal flipped to back.
-        if (forwardRayDir == new Vector3(0, 0, 1))
+        if (forwardRayDir == Vector3.forward)
         {
             Debug.Log(" we are 2 d");
             forwardRayDir = Vector3.back;
