@@ -172,26 +172,26 @@ public class ColdOne : MonoBehaviour
     void DoBeamFinished() {
         // Capture both tile positions before any SetId or SetCurrentTilePos call, since those
         // overwrite the values being swapped.
-        Vector3 myPos = targetBeamEntity.currentTilePos;
-        Vector3 thePos = GetCurrentTilePos();
-        tileMap.SetId(thePos, targetBeamEntity.entityId);
-        tileMap.SetId(myPos, myEntity.entityId);
-        SetCurrentTilePos(myPos);
+        Vector3 otherPos = targetBeamEntity.currentTilePos;
+        Vector3 ownPos = GetCurrentTilePos();
+        tileMap.SetId(ownPos, targetBeamEntity.entityId);
+        tileMap.SetId(otherPos, myEntity.entityId);
+        SetCurrentTilePos(otherPos);
         if (targetBeamEntity.GetComponent<MainChar>()) {
-            targetBeamEntity.GetComponent<MainChar>().SetCurrentTilePos(thePos);
+            targetBeamEntity.GetComponent<MainChar>().SetCurrentTilePos(ownPos);
             targetBeamEntity.GetComponent<MainChar>().SetState(MainChar.States.idle);
-            targetBeamEntity.GetComponent<MainChar>().BeamMe(thePos);
+            targetBeamEntity.GetComponent<MainChar>().BeamMe(ownPos);
         }
         LyingOne lo = targetBeamEntity.GetComponent<LyingOne>();
         if (lo) {
-            lo.SetCurrentTilePos(thePos);
+            lo.SetCurrentTilePos(ownPos);
             lo.SetState(LyingOne.States.idle);
-            lo.BeamMe(thePos);
+            lo.BeamMe(ownPos);
         }
         // Reconnect neighbours around both swapped tiles before rebuilding walk boxes, so walk
         // boxes see the new layout.
-        tileMap.ConnectNeigboursArround(thePos,new Vector3(3,3,3));
-        tileMap.ConnectNeigboursArround(myPos, new Vector3(3, 3, 3));
+        tileMap.ConnectNeigboursArround(ownPos,new Vector3(3,3,3));
+        tileMap.ConnectNeigboursArround(otherPos, new Vector3(3, 3, 3));
         tileMap.RefreshWalkBoxes();
         UpdateVisPos();
         DeactivateStream();
