@@ -254,12 +254,12 @@ public class LazyOne : MonoBehaviour
     {
 
         Vector3 forward = (target - GetCurrentTilePos()).normalized;
-        Vector3 newDirection = transform.position + forward * walkSpeed * Time.deltaTime;
-        Vector3 newForward = (target - newDirection).normalized;
+        Vector3 nextPos = transform.position + forward * walkSpeed * Time.deltaTime;
+        Vector3 newForward = (target - nextPos).normalized;
 
         // Snaps once within 0.1 or once the step has overshot, which flips the direction. At
         // walkSpeed 2 and 60 fps a step is about 0.033.
-        if ((Vector3.Distance(newDirection, target) <= 0.1f) || forward == -newForward)
+        if ((Vector3.Distance(nextPos, target) <= 0.1f) || forward == -newForward)
         {
             transform.position = target;
             // Must run before SetCurrentTilePos, because currentTilePos is still the tile being
@@ -270,7 +270,7 @@ public class LazyOne : MonoBehaviour
         }
         else
         {
-            transform.position = newDirection;
+            transform.position = nextPos;
         }
         animController.DoWalk();
         animController.SetTarget(target);
