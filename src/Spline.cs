@@ -71,25 +71,25 @@ public class Spline : MonoBehaviour
     /// </summary>
     bool isStraightBetween( Vector3 p01, Vector3 p02, Vector3 p03)
     {
-        int tempA = 0;
-        int tempB = 0;
-        int tempC = 0;
+        int sameX = 0;
+        int sameY = 0;
+        int sameZ = 0;
         // 직진
         if (p01.x == p02.x && p02.x == p03.x)
         {
-            tempA = 1;
+            sameX = 1;
         }
         // 상승하강
         if (p01.y == p02.y && p02.y == p03.y)
         {
-            tempB = 1;
+            sameY = 1;
         }
         // 직진
         if (p01.z == p02.z && p02.z == p03.z)
         {
-            tempC = 1;
+            sameZ = 1;
         }
-        if (tempA + tempB + tempC == 2)
+        if (sameX + sameY + sameZ == 2)
         {
             return true;
         }
