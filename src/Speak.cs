@@ -20,7 +20,7 @@ public class Speak : MonoBehaviour {
     TalkStates lastTalkState = TalkStates.aim;
 
     Selector _selector;
-    map _charStates;
+    map _map;
     float lastAim;
     float aimFriction = 0.5f;
 
@@ -32,7 +32,7 @@ public class Speak : MonoBehaviour {
         gameEntities = FindObjectsOfType<Talkable> ();
         _selector = FindObjectOfType<Selector> ();
         baseEntitie = gameEntities [0];
-        _charStates = FindObjectOfType<map> ();
+        _map = FindObjectOfType<map> ();
     }
 
     void Update () {
@@ -51,7 +51,7 @@ public class Speak : MonoBehaviour {
     /// Walking always ends talking, and a frame spent in move turns into aim on the next frame.
     /// </summary>
     void SetState () {
-        if (_charStates.characterState == map.characterStates.walk) {
+        if (_map.characterState == map.characterStates.walk) {
             currentTalkState = TalkStates.none;
             return;
         } else if (lastTalkState == TalkStates.move) {
