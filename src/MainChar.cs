@@ -35,7 +35,7 @@ public class MainChar : MonoBehaviour
     Vector3 jumpAim;
 
     private Vector3 currentTilePos;
-    Vector3 superFinish;
+    Vector3 finalTarget;
     float walkSpeed = 2;
     float fallSpeed = 15;
     float jumpDur = 0.3f;
@@ -117,7 +117,7 @@ public class MainChar : MonoBehaviour
         stateHandler02 = FindObjectOfType<GameStateHandlerV02>();                                               // awake is to early for this and crashes
         tileMap.SetId(currentTilePos, entityComp.entityId);
         target = currentTilePos;
-        superFinish = target;
+        finalTarget = target;
     }
 
     public void MainCharUpdate()
@@ -578,7 +578,7 @@ public class MainChar : MonoBehaviour
     /// </summary>
     void UpdateTarget()
     {
-        if (currentTilePos != superFinish && currentTilePos == target)
+        if (currentTilePos != finalTarget && currentTilePos == target)
         {
             target = nextTarget();
         }
@@ -592,9 +592,9 @@ public class MainChar : MonoBehaviour
 
     public void SetTarget(Vector3 _target)
     {
-        superFinish = _target;
+        finalTarget = _target;
         // Coordinates are cast to int, so both positions must be whole tile indices inside field.
-        currentSolution = tileMap.CalculatePath(tileMap.field[(int)currentTilePos.x, (int)currentTilePos.y, (int)currentTilePos.z], tileMap.field[(int)superFinish.x, (int)superFinish.y, (int)superFinish.z]);
+        currentSolution = tileMap.CalculatePath(tileMap.field[(int)currentTilePos.x, (int)currentTilePos.y, (int)currentTilePos.z], tileMap.field[(int)finalTarget.x, (int)finalTarget.y, (int)finalTarget.z]);
         // An empty path only logs; UpdateTarget then keeps the character where it is.
         if (currentSolution.Count == 0)
         {
@@ -652,7 +652,7 @@ public class MainChar : MonoBehaviour
         transform.position = _pos;
         SetCurrentTilePos(_pos);
         target = _pos;
-        superFinish = target;
+        finalTarget = target;
         state = States.idle;
     }
 
@@ -662,7 +662,7 @@ public class MainChar : MonoBehaviour
     public void Reset()
     {
         target = currentTilePos;
-        superFinish = target;
+        finalTarget = target;
         currentSolution = new List<map.FieldNode>();
     }
 
