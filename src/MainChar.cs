@@ -692,8 +692,7 @@ public class MainChar : MonoBehaviour
     /// </summary>
     Vector3 GetPointBetween(Vector3 p01, Vector3 p02)
     {
-        Vector3 mitPunkt = p01 + (p02 - p01) / 2;
-        return mitPunkt;
+        return p01 + (p02 - p01) / 2;
     }
     void InitPathVisPoints()
     {
