@@ -197,8 +197,8 @@ public class map : MonoBehaviour
         walkBoxPool = new List<WalkBox>();
         for (int i = 0; i < entities.Length; i++)
         {
-            WalkBox power = Instantiate(walkBox);
-            walkBoxPool.Add(power);
+            WalkBox box = Instantiate(walkBox);
+            walkBoxPool.Add(box);
         }
     }
     void AddWalkBox(Vector3 _pos)
@@ -263,8 +263,8 @@ public class map : MonoBehaviour
         UpdateJustClicked();
         if (justClicked)
         {
-            Vector3 test = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 1));
-            touch.transform.position = test;
+            Vector3 touchPos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 1));
+            touch.transform.position = touchPos;
             touch.Play("click");
         }
         clickedGameObj = JustClickedGameObj();
@@ -574,7 +574,6 @@ public class map : MonoBehaviour
                 {
                     return null;
                 }
-                Vector3 normal = hit.normal;
                 return hit.transform.gameObject;
             }
         }
@@ -703,29 +702,29 @@ public class map : MonoBehaviour
         Talkable nearestEntity = currentSelectedToTalkTo.GetComponent<Talkable>();
         Vector2 aimDir = InputInterface();
         float diffAngle = 45;
-        Vector2 startEntity = ScreenPos(currentSelectedToTalkTo.transform);
-        List<Talkable> amountOfPossybles = new List<Talkable>();
+        Vector2 basePos = ScreenPos(currentSelectedToTalkTo.transform);
+        List<Talkable> candidates = new List<Talkable>();
         for (int i = 0; i < talkableEntities.Length; i++)
         {
-            Vector2 targetEntity = ScreenPos(talkableEntities[i].transform);
-            float diff = AimAngleDiff(aimDir, startEntity, targetEntity);
+            Vector2 entityPos = ScreenPos(talkableEntities[i].transform);
+            float diff = AimAngleDiff(aimDir, basePos, entityPos);
             if (diff <= diffAngle && talkableEntities[i] != currentSelectedToTalkTo)
             {
-                amountOfPossybles.Add(talkableEntities[i]);
-                nearestEntity = amountOfPossybles[0];
+                candidates.Add(talkableEntities[i]);
+                nearestEntity = candidates[0];
                 Debug.Log("New entity selected");
             }
         }
-        if (amountOfPossybles.Count > 0)
+        if (candidates.Count > 0)
         {
-            float tempDistance = Vector2.Distance(ScreenPos(amountOfPossybles[0].transform), startEntity);
-            for (int i = 0; i < amountOfPossybles.Count; i++)
+            float tempDistance = Vector2.Distance(ScreenPos(candidates[0].transform), basePos);
+            for (int i = 0; i < candidates.Count; i++)
             {
-                float actulDistance = Vector2.Distance(ScreenPos(amountOfPossybles[i].transform), startEntity);
+                float actulDistance = Vector2.Distance(ScreenPos(candidates[i].transform), basePos);
                 if (actulDistance <= tempDistance)
                 {
                     tempDistance = actulDistance;
-                    nearestEntity = amountOfPossybles[i];
+                    nearestEntity = candidates[i];
                 }
             }
         }
@@ -746,8 +745,8 @@ public class map : MonoBehaviour
 
     float AimAngleDiff(Vector2 aimDir, Vector2 basePos, Vector2 targetPos)
     {
-        Vector2 blickDir = targetPos - basePos;
-        return Vector2.Angle(aimDir, blickDir);
+        Vector2 targetDir = targetPos - basePos;
+        return Vector2.Angle(aimDir, targetDir);
     }
 
     /// <summary>
@@ -987,13 +986,13 @@ public class map : MonoBehaviour
     /// Valid coordinates run from 0 to 19 on each axis. The test uses floats, so −0.5 is out of
     /// bounds even though a cast to int would give 0.
     /// </summary>
-    bool IsOutOfBounds(Vector3 size)
+    bool IsOutOfBounds(Vector3 pos)
     {
-        if (size.x < 0 || size.y < 0 || size.z < 0)
+        if (pos.x < 0 || pos.y < 0 || pos.z < 0)
         {
             return true;
         }
-        if (size.x >= fieldDimension.x || size.y >= fieldDimension.y || size.z >= fieldDimension.z)
+        if (pos.x >= fieldDimension.x || pos.y >= fieldDimension.y || pos.z >= fieldDimension.z)
         {
             return true;
         }
@@ -1083,7 +1082,7 @@ public class map : MonoBehaviour
     /// <summary>
     /// Returns the first GameEntity with the given id in FindObjectsOfType order, or null.
     /// </summary>
-    public GameEntity GetHate(FieldNode.entityIds id)
+    public GameEntity GetEntity(FieldNode.entityIds id)
     {
         foreach(GameEntity e in GameObject.FindObjectsOfType<GameEntity>())
         {
@@ -1262,12 +1261,12 @@ public class map : MonoBehaviour
 
     public Vector3 RoundCiel(Vector3 _input)
     {
-        return new Vector3((int)Mathf.CeilToInt(_input.x), (int)Mathf.CeilToInt(_input.y), (int)Mathf.CeilToInt(_input.z));
+        return new Vector3(Mathf.CeilToInt(_input.x), Mathf.CeilToInt(_input.y), Mathf.CeilToInt(_input.z));
     }
 
     public Vector3 Round(Vector3 _input)
     {
-        return new Vector3((int)Mathf.RoundToInt(_input.x), (int)Mathf.RoundToInt(_input.y), (int)Mathf.RoundToInt(_input.z));
+        return new Vector3(Mathf.RoundToInt(_input.x), Mathf.RoundToInt(_input.y), Mathf.RoundToInt(_input.z));
     }
 
     /// <summary>
@@ -1471,7 +1470,7 @@ public class map : MonoBehaviour
             // Drop rule: stepping sideways off a ledge links to the landing tile below testPos,
             // not to testPos. Both columns must have something beneath them. The cell straight
             // above is left out because its landing column runs back down through this node.
-            if(free && !grounded && !FallToDeath(pos) && !FallToDeath(testPos) && isGrounded(pos) && neighbours[i] != new Vector3(0,1,0))
+            if(free && !grounded && !FallToDeath(pos) && !FallToDeath(testPos) && isGrounded(pos) && neighbours[i] != Vector3.up)
             {
               
                 var tempNode = GetLandingTileNode(testPos);
@@ -1489,7 +1488,7 @@ public class map : MonoBehaviour
             // Climb rule: the neighbour is occupied and the cell on top of it is free and
             // grounded, so the edge goes one level up. Nothing may be directly above this node.
             // The downward direction is left out because testPos + up would be this node itself.
-            if (!free && !UnderCieling(pos) && isFree(testPos + Vector3.up)  && isGrounded(pos) && isGrounded(testPos + Vector3.up) && neighbours[i] != new Vector3(0,-1,0))
+            if (!free && !UnderCieling(pos) && isFree(testPos + Vector3.up)  && isGrounded(pos) && isGrounded(testPos + Vector3.up) && neighbours[i] != Vector3.down)
             {
              
                 var tempNode = field[(int)testPos.x, (int)testPos.y + 1, (int)testPos.z];
@@ -1930,7 +1929,7 @@ public class map : MonoBehaviour
     {
         Vector3 forwardRayDir = Camera.main.transform.TransformDirection(Vector3.forward);
         // A camera looking straight along +z gets its plane normal flipped to back.
-        if (forwardRayDir == new Vector3(0, 0, 1))
+        if (forwardRayDir == Vector3.forward)
         {
             Debug.Log(" we are 2 d");
             forwardRayDir = Vector3.back;
