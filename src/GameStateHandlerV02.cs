@@ -223,13 +223,13 @@ public class GameStateHandlerV02 : MonoBehaviour
         {
             if (item.name == SceneManager.GetActiveScene().name)
             {
-                foreach (var item2 in item.collectedItems)
+                foreach (var savedPos in item.collectedItems)
                 {
-                    foreach (var item3 in goodieInGame)
+                    foreach (var goodie in goodieInGame)
                     {
-                        if (item3.savePos == item2)
+                        if (goodie.savePos == savedPos)
                         {
-                            item3.SetCollected();
+                            goodie.SetCollected();
                         }
                     }
                 }
@@ -522,7 +522,7 @@ public class GameStateHandlerV02 : MonoBehaviour
         string sceneName = SceneManager.GetActiveScene().name;
         string sectorNameLok = StageList.GetSectorNameLokKey(StageList.activeSectorKey);
 
-        string sectorHeadlineLocKey = Localization.Get(StageList.activeSectorKey.ToString() + "Headline");
+        string sectorHeadline = Localization.Get(StageList.activeSectorKey.ToString() + "Headline");
 
 
         // The index is zero-based. Adding 1 makes the first level show as "-1" after the sector
@@ -531,7 +531,7 @@ public class GameStateHandlerV02 : MonoBehaviour
         thisLevel += 1;
 
 
-        string headline2Add = string.Concat(sectorHeadlineLocKey, "-", thisLevel);
+        string headline2Add = string.Concat(sectorHeadline, "-", thisLevel);
 
         contentStartScreen.SetHeadlineText(headline2Add);
 
@@ -669,7 +669,7 @@ public class GameStateHandlerV02 : MonoBehaviour
         gameCam.SetPaused(true);
 
         // The stage id comes from the typed level name's stable id plus a trailing space.
-        string stageId = "" + StaticGameVar.StableId(uploadedLevelName) + " ";
+        string stageId = StaticGameVar.StableId(uploadedLevelName) + " ";
         string playerId = GameStats.GetPlayerId();
         string creatorName = GameStats.GetPlayerName();
         int steps = mapComponent.GetSteps();
@@ -753,23 +753,23 @@ public class GameStateHandlerV02 : MonoBehaviour
         // The value is the share of counted goodies collected, from 0 to 100. With 4 goodies, 3
         // collected gives 75, which earns 2 hearts. A level with no goodies keeps 100 and earns 3
         // hearts.
-        float percentageOfNotCollectedGoodies = 100;
+        float percentageOfCollectedGoodies = 100;
         int heartsEarned = 0;
         if (GoodieAmount() != 0)
         {
             // Multiplied before dividing, so all of 9 (or 15, 27...) gives exactly 100. The
             // collected list leaves out bonus unlock items, but GoodieAmount counts every goodie.
-            percentageOfNotCollectedGoodies = GoddieCollected().Length * 100 / GoodieAmount();
+            percentageOfCollectedGoodies = GoddieCollected().Length * 100 / GoodieAmount();
         }
-        if (percentageOfNotCollectedGoodies == 100)
+        if (percentageOfCollectedGoodies == 100)
         {
             heartsEarned = 3;
         }
-        else if (percentageOfNotCollectedGoodies >= 50)
+        else if (percentageOfCollectedGoodies >= 50)
         {
             heartsEarned = 2;
         }
-        else if (percentageOfNotCollectedGoodies > 0)
+        else if (percentageOfCollectedGoodies > 0)
         {
             heartsEarned = 1;
         }
@@ -927,7 +927,6 @@ public class GameStateHandlerV02 : MonoBehaviour
         l_stepCounterUpload.SetText(mapComponent.GetSteps() + "", true);
         l_mudCounterUpload.SetText(GoddieCollected().Length + " / " + GoodieAmount(), true);
         l_okButton.SetText("OK", true);
-        string setEndScreenText = _finishText;
         b_Upload.gameObject.SetActive(false);
 
 
@@ -935,7 +934,7 @@ public class GameStateHandlerV02 : MonoBehaviour
         {
             item.GoOut();
         }
-        l_endscreenTextUpload.SetText(setEndScreenText, true);
+        l_endscreenTextUpload.SetText(_finishText, true);
 
         yield return new WaitForSeconds(0.5f);
 
