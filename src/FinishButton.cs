@@ -25,11 +25,11 @@ public class FinishButton : MonoBehaviour
 
     public void UploadScore()
     {
-        string lastLevelName = StaticGameVar.GetCurrentWorldInfo().uniqueID;
-        string PlayerName = GameStats.GetPlayerId();
-        int value = tilemap.GetSteps();
+        string levelId = StaticGameVar.GetCurrentWorldInfo().uniqueID;
+        string playerId = GameStats.GetPlayerId();
+        int steps = tilemap.GetSteps();
         
-        StartCoroutine( finish(lastLevelName,PlayerName,value));
+        StartCoroutine( finish(levelId,playerId,steps));
 
         Debug.Log("UPLOAD");
     }
