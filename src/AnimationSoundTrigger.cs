@@ -16,9 +16,9 @@ public class AnimationSoundTrigger : MonoBehaviour {
         {
             // Only the x distance counts here. Sounds from 50 units or more away along x are not
             // played.
-            float distLevel = Mathf.Abs(transform.position.x - Camera.main.transform.position.x);
-            float maxVar = 50;
-            if (distLevel < maxVar)
+            float xDistance = Mathf.Abs(transform.position.x - Camera.main.transform.position.x);
+            float maxDistance = 50;
+            if (xDistance < maxDistance)
             {
                 // Play a sound that is stored in the event info
                 AudioController.Play(clip.frames[frame].eventInfo);
