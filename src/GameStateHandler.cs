@@ -146,8 +146,8 @@ public class GameStateHandler : MonoBehaviour
 		SetIngameText (levelDescription.name);
 		AudioController.Play (levelDescription.music);
 		// Appearing sprites start hidden and are revealed one at a time by StartSequence.
-		foreach (AppearSprites sprit in spritesToAppear) {
-			sprit.GetComponent<Renderer>().enabled = false;
+		foreach (AppearSprites sprite in spritesToAppear) {
+			sprite.GetComponent<Renderer>().enabled = false;
 		}
 		StartCoroutine (StartSequence ());
 		
@@ -277,17 +277,17 @@ public class GameStateHandler : MonoBehaviour
 	/// <param name="_input">If set to <c>true</c> input.</param>
 	void PauseGamePlayEntities (bool _input)
 	{
-		foreach (Pause pObjects in objectsToPause) {
-			pObjects.PauseMe (_input);
+		foreach (Pause pauseObject in objectsToPause) {
+			pauseObject.PauseMe (_input);
 		}
 	}
 
 	int PercentDone ()
 	{
-		float c = 0;
+		float collected = 0;
 		foreach (Goodie goodie in goodieInGame) {
 			if (goodie.collected) {
-				c++;
+				collected++;
 			}
 		}
 		// A level with no goodies counts as 100 percent, which avoids dividing by zero. Otherwise
@@ -295,27 +295,27 @@ public class GameStateHandler : MonoBehaviour
 		if (GoodieAmount () == 0){
 			return 100;
 		}
-		return (int)((c / GoodieAmount ()) * 100);
+		return (int)((collected / GoodieAmount ()) * 100);
 	}
 
 	float GoodieAmount ()
 	{
-		float c = 0;
+		float amount = 0;
 		if (goodieInGame != null) {
-			c = (float)goodieInGame.Length;
+			amount = goodieInGame.Length;
 		}
-		return c;
+		return amount;
 	}
 
 	int GoddieCollected ()
 	{
-		int c = 0;
+		int collected = 0;
 		foreach (Goodie goodie in goodieInGame) {
 			if (goodie.collected) {
-				c++;
+				collected++;
 			}
 		}
-		return c;
+		return collected;
 	}
 
 	/// <summary>
