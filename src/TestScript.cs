@@ -3,7 +3,7 @@ using SimpleJSON;
 
 public class TestScript : MonoBehaviour
 {
-    private static TestScript instance5;
+    private static TestScript instance;
     public string UniqueID;
     public string Name;
     public int Score;
@@ -13,7 +13,7 @@ public class TestScript : MonoBehaviour
     {
         get
         {
-            return instance5;
+            return instance;
         }
     }
     
