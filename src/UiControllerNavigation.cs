@@ -11,13 +11,13 @@ public class UiControllerNavigation : MonoBehaviour {
     public UiControllerNavigation topButton;
     public UiControllerNavigation bottomButton;
 
-    HoverScale hasHover;
+    HoverScale hoverScale;
 
     public tk2dUIItem uiItem;
 
     // Use this for initialization
     void Start() {
-        hasHover = GetComponent<HoverScale>();
+        hoverScale = GetComponent<HoverScale>();
     }
 
     public void ExecuteButton() {
@@ -26,17 +26,17 @@ public class UiControllerNavigation : MonoBehaviour {
 
     public void SelectButton()
     {
-        if (hasHover)
+        if (hoverScale)
         {
-            hasHover.ScaleUp();
+            hoverScale.ScaleUp();
         }
     }
 
     public void DeSelectButton()
     {
-        if (hasHover)
+        if (hoverScale)
         {
-            hasHover.ScaleDown();
+            hoverScale.ScaleDown();
         }
     }
 
