@@ -14,7 +14,7 @@ public class CutsceneTimelineManager : MonoBehaviour {
 	float lastTime = -1;
 
 	// Is it skippen
-	bool skipp = false;
+	bool isSkipped = false;
 	public string levelToLoadAfterCutscene;
 
 	void Start() {
@@ -22,10 +22,10 @@ public class CutsceneTimelineManager : MonoBehaviour {
 	}
 
 	void Update() {
-		// The handover starts one second before the timeline ends. skipp makes sure the loading
+		// The handover starts one second before the timeline ends. isSkipped makes sure the loading
 		// sequence starts only once, whether it is triggered here or by Escape.
-		if (_director.time >= _director.duration - 1 && !skipp) {
-			skipp = true;
+		if (_director.time >= _director.duration - 1 && !isSkipped) {
+			isSkipped = true;
 			StartCoroutine(LoadingSequ(levelToLoadAfterCutscene));
 		}
 	}
@@ -79,8 +79,8 @@ public class CutsceneTimelineManager : MonoBehaviour {
 
 	void OnGUI() {
 		if (Event.current.Equals(Event.KeyboardEvent("escape"))) {
-			if (!skipp) {
-				skipp = true;
+			if (!isSkipped) {
+				isSkipped = true;
 				// Unsubscribe before calling Stop, so that stopping does not start a second
 				// loading sequence.
 				_director.stopped -= OnPlayableDirectorStopped;
