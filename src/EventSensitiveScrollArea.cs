@@ -31,19 +31,19 @@ public class EventSensitiveScrollArea : MonoBehaviour
         // contentH 1000, viewH 400 and y 1 give a window from -400 to 0.
         float               invisibleTop    = totalFactor * sr.normalizedPosition.y - contentH;
         float               invisibleBottom = invisibleTop + viewH;
-        float               onTheWay = 0.0f;
+        float               scrollTarget = 0.0f;
         // Scrolls only when the item crosses an edge of the window. It then overshoots by 30% of
         // the item's height so the item isn't flush with the edge.
         if (objTop > invisibleBottom)
-            onTheWay = (objTop - viewH) + eventData.selectedObject.GetComponent<RectTransform>().rect.height * SCROLL_MARGIN;
+            scrollTarget = (objTop - viewH) + eventData.selectedObject.GetComponent<RectTransform>().rect.height * SCROLL_MARGIN;
         else if (objBottom < invisibleTop)
-            onTheWay = objBottom - eventData.selectedObject.GetComponent<RectTransform>().rect.height * SCROLL_MARGIN;
+            scrollTarget = objBottom - eventData.selectedObject.GetComponent<RectTransform>().rect.height * SCROLL_MARGIN;
         else
             return;
 
-        // Inverse of the mapping above, with onTheWay as the new window start. The result is
+        // Inverse of the mapping above, with scrollTarget as the new window start. The result is
         // clamped to 0..1, and x is reset to 0.
-        float               newNormal = (onTheWay + contentH) / (contentH - viewH);
+        float               newNormal = (scrollTarget + contentH) / (contentH - viewH);
         sr.normalizedPosition = new Vector2(0, Mathf.Clamp01(newNormal));
     }
 }
