@@ -138,14 +138,14 @@ public class SettingsController : MonoBehaviour {
     /// counts as taken.
     /// </summary>
     bool isKeyAssigned(KeyCode _key) {
-        bool back = false;
-        foreach(InputBindButton keys in bindButtons) {
-            if (keys.keyCode == _key) {
-                back = true;
+        bool assigned = false;
+        foreach(InputBindButton bindButton in bindButtons) {
+            if (bindButton.keyCode == _key) {
+                assigned = true;
                 Debug.Log("KEY ALLREADY DEFINED!");
             }
         }
-        return back;
+        return assigned;
     }
 
     void OnGUI() {
@@ -370,8 +370,8 @@ public class SettingsController : MonoBehaviour {
             _inputManager.SetButtonForKey("ZoomIn", (KeyCode)inputSettings.ZoomIn);
             _inputManager.SetButtonForKey("ZoomOut", (KeyCode)inputSettings.ZoomOut);
         }
-        foreach (InputBindButton keys in bindButtons) {
-            keys.UpdateLabel();
+        foreach (InputBindButton bindButton in bindButtons) {
+            bindButton.UpdateLabel();
         }
     }
 
