@@ -85,11 +85,11 @@ public class MenuLocalize : MonoBehaviour
 
         }
 
-        string actual = _dropDown.captionText.text;
+        string caption = _dropDown.captionText.text;
 
-        Debug.Log(actual);
+        Debug.Log(caption);
 
-        _dropDown.captionText.text = Localization.Get(actual);
+        _dropDown.captionText.text = Localization.Get(caption);
 
     }
 
