@@ -201,20 +201,19 @@ public static class Debugging
 	{
 		// The head is fixed in world units, about 5.2 back and 4 to each side, whatever the
 		// arrow's length.
-		float lSharp = 3 * Mathf.Sqrt(3);
+		float headLength = 3 * Mathf.Sqrt(3);
 
 		float ArrowWidth = 4;
-		Vector3 AB = position + Vector3.zero;
-		Vector3 BB = position + dir * length;
-		Vector3 NB = (BB - AB) / (BB - AB).magnitude;
+		Vector3 tip = position + dir * length;
+		Vector3 along = (tip - position) / (tip - position).magnitude;
 		// The perpendicular lies in the XY plane, and any z in the direction is dropped.
-		Vector3 NN = new Vector3(-NB.y, NB.x);
-		Vector3 OA = BB - lSharp * NB + ArrowWidth * NN;
-		Vector3 OB = BB - lSharp * NB - ArrowWidth * NN;
+		Vector3 across = new Vector3(-along.y, along.x);
+		Vector3 headLeft = tip - headLength * along + ArrowWidth * across;
+		Vector3 headRight = tip - headLength * along - ArrowWidth * across;
 
 		UnityEngine.Debug.DrawRay(position, dir * length, color, duration, false);
-		UnityEngine.Debug.DrawLine(BB, OA, color, duration, false);
-		UnityEngine.Debug.DrawLine(BB, OB, color, duration, false);
+		UnityEngine.Debug.DrawLine(tip, headLeft, color, duration, false);
+		UnityEngine.Debug.DrawLine(tip, headRight, color, duration, false);
 	}
 	#endregion
 
