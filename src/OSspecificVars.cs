@@ -61,8 +61,7 @@ public class OSspecificVars : MonoBehaviour {
     public static string GetSaveFilePath()
     {
         string _filename = "/save.love";       
-        string _newFileName = _filename;
-		_newFileName = "/"+ SteamUser.GetSteamID() + _filename;
+		string _newFileName = "/"+ SteamUser.GetSteamID() + _filename;
         
         return Application.persistentDataPath + _newFileName;
     }
